@@ -1,0 +1,17 @@
+using OBTAVEL.Localization;
+using UnityEngine;
+
+namespace OBTAVEL.Linker
+{
+	/// <summary>
+	/// Linker support component
+	/// </summary>
+	[AddComponentMenu("")]
+	public class QuitMenu : OBTAVEL.QuitMenu
+	{
+		/// <summary>
+		/// Prevent module stripping by IL2CPP
+		/// </summary>
+		public LinkerWarning lm;
+	}
+}
