@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using OBTAVEL.UI;
 
 /// <summary>
 /// Sets the offsets of the left and right side panels by screen aspect.

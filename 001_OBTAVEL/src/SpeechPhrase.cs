@@ -7,7 +7,7 @@ public class SpeechPhrase
     public float StartDelay { get; private set; }
     public bool IsPhraseSpeaked { get; set; }
 
-    public SpeechPhrase(string speechName, float startDelay)
+    public SpeechPhrase(string speechName, float startDelay = 0f)
     {
         SpeechName = speechName;
         StartDelay = startDelay;

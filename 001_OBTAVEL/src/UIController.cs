@@ -4,11 +4,10 @@ using UnityEngine.SceneManagement;
 using UnityEngine.Purchasing;
 using Analytics = UnityEngine.Analytics;
 using UnityEngine.UI;
-using OBTAVEL.Ads;
+using OBTAVEL.ADS;
 using OBTAVEL.UI;
 using OBTAVEL.Audio;
 using OBTAVEL.Localization;
-using OBTAVEL.PromoLib;
 
 public class UIController : MonoBehaviour {
 

@@ -1,4 +1,4 @@
-using Languages;
+using static OBTAVEL.Languages;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

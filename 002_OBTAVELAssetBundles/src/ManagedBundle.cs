@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using Languages;
+using static OBTAVEL.Languages;
 using OBTAVEL.SceneManagement;
 using System.IO;
 using System.Collections.Generic;

@@ -344,7 +344,7 @@ namespace OBTAVEL.Audio
 		/// Set sound ignore for AudioListener.pause.
 		/// </summary>
 		/// <returns>Ignore Pause.</returns>
-		public AudioHandler IgnorePause(bool ignore_pause)
+		public AudioHandler IgnorePause(bool ignore_pause = true)
 		{
 			if (CheckAllowSetBefore("Ignore Pause"))
 				this.ignore_pause = ignore_pause;

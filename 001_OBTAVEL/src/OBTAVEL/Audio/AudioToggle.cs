@@ -85,18 +85,18 @@ namespace OBTAVEL.Audio
 				switch (ToggleType)
 				{
 					case Toggles.Music:
-						StreamGroup.MUSIC.Container().Mute(param, saveState: true);
+						StreamGroup.MUSIC.Container().Mute(param, save_settings: true);
 						break;
 
 					case Toggles.Sounds:
 						// Sounds mutes through MuteAllStreams rather than only the FX group that
 						// SetValues reads.
-						AudioControllerBase.MuteAllStreams(param, saveState: true);
+						AudioControllerBase.MuteAllStreams(param, save_settings: true);
 						break;
 
 					case Toggles.Vibro:
 						// Inverted because a checked toggle means vibration is off.
-						Vibration.SetEnabled(!param, saveState: true);
+						Vibration.SetEnabled(!param, save_settings: true);
 						break;
 				}
 			}

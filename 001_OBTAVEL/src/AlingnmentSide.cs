@@ -1,0 +1,9 @@
+/// <summary>
+/// The screen edge a tray comes in from.
+/// </summary>
+public enum AlingnmentSide
+{
+	Left,
+	Right,
+	Top
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// The way a drill or the nippers are turned by a vertical drag.
+/// </summary>
+public enum Direction
+{
+	None,
+	Up,
+	Down
+}

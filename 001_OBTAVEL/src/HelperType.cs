@@ -1,0 +1,8 @@
+public enum HelperType
+{
+	Caries,
+	Seal,
+	Garbage,
+	Gum,
+	BlackTooth
+}

@@ -1,0 +1,6 @@
+public enum InstrumentGroupState
+{
+	WasNotUsed,
+	UsingNow,
+	WasUsed
+}

@@ -1,0 +1,10 @@
+namespace OBTAVEL.analytics
+{
+	/// <summary>
+	/// Analytics event names.
+	/// </summary>
+	public enum AnalyticsEvents
+	{
+		ResourcesLoad
+	}
+}

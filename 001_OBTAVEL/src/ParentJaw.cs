@@ -1,0 +1,5 @@
+public enum ParentJaw
+{
+	Top,
+	Bottom
+}
