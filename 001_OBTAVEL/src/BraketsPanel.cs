@@ -1,3 +1,4 @@
+using OBTAVEL;
 using UnityEngine;
 using DG.Tweening;
 using OBTAVEL.Audio;

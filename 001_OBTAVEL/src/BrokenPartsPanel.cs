@@ -1,3 +1,4 @@
+using OBTAVEL;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -97,8 +97,8 @@ public class Probe : BaseInstrument
     {
         // The tutorial voice starts only when the other named clip is not already playing, so the
         // two never overlap.
-        if(!Audio.AudioControllerBase.IsSoundPlaying("r-33"))
-            Audio.AudioControllerBase.Play("r-22").Group(StreamGroup.VOICE).Start();
+        if(!AudioControllerBase.IsSoundPlaying("r-33"))
+            AudioControllerBase.Play("r-22").Group(StreamGroup.VOICE).Start();
     }
 
     public Tween SetProbeToPos(Vector3 posToSet)

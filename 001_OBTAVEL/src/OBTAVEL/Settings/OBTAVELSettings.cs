@@ -40,9 +40,9 @@ namespace OBTAVEL
 		/// <summary> Progress is unlocked from the hidden window. </summary>
 		public static bool isUnlockedProgress = false;
 
-		/// <summary> Audio groups by AudioGroup index: music (one at a time), sounds, voice (one at a time). </summary>
+		/// <summary> Audio groups by AudioGroup index: music (also the default group), sounds, voice (one at a time). </summary>
 		public AudioGroupSettings[] audio_groups = new AudioGroupSettings[]{
-			new AudioGroupSettings(){ isMusicLike = true, isSoloGroup = true },
+			new AudioGroupSettings(){ isMusicLike = true },
 			new AudioGroupSettings(),
 			new AudioGroupSettings(){ isSoloGroup = true }
 		};
