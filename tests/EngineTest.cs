@@ -39,6 +39,25 @@ public abstract class EngineTest
 		EngineLoop.RunFrame(1f / 30f);
 	}
 
+	/// <summary>
+	/// Loads one of the player's scenes, as the game does when it switches to it.
+	/// </summary>
+	protected static void Open(OBTAVEL.Scenes scene)
+	{
+		Player.Scenes.Register();
+		SceneManager.LoadScene(scene.ToString());
+		EngineLoop.RunFrame(1f / 30f);
+	}
+
+	/// <summary>
+	/// Types the player's commands, one a line.
+	/// </summary>
+	protected static void Play(params string[] commands)
+	{
+		foreach (string command in commands)
+			Player.Program.Execute(command);
+	}
+
 	protected static void Run(float seconds)
 	{
 		EngineLoop.Run(seconds);

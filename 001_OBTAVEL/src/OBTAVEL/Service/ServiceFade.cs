@@ -39,6 +39,7 @@ namespace OBTAVEL
 			loading.alignment = TextAnchor.MiddleCenter;
 			loading.color = Color.white;
 			loading.text = "Loading...";
+			loading.name = "LoadingUI";
 			instance.loadingUI = loading.gameObject;
 			instance.loadingUI.SetActive(false);
 		}
