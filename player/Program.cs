@@ -37,7 +37,8 @@ namespace Player
 		{
 			Scenes.Register();
 			OBTAVEL.SceneManagement.SceneLoaderBase.SwitchToScene(OBTAVEL.Scenes.Home.ToString(), OBTAVEL.SceneManagement.TransitionMethod.Direct);
-			EngineLoop.RunFrame(Frame);
+			while (OBTAVEL.SceneManagement.SceneLoaderBase.IsLoadingLevel())
+				EngineLoop.RunFrame(Frame);
 		}
 
 		/// <summary>
