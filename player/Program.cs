@@ -35,8 +35,15 @@ namespace Player
 		/// </summary>
 		public static void Start()
 		{
+			// OBTAVEL_BUNDLES=FOLDER: sounds come from asset bundles, made into FOLDER and read through its file:// address.
+			string bundles = Environment.GetEnvironmentVariable("OBTAVEL_BUNDLES");
+			if (bundles != null)
+			{
+				Application.streamingAssetsPath = Stubs.BundleServer.Make(bundles, OBTAVEL.OBTAVELSettings.settings.global_assets_version_folder, OBTAVEL.AssetBundles.PathInfo.GetPlatformFolderName(), "Russian", "English");
+				OBTAVEL.OBTAVELSettings.settings.asset_bundle_storage_enabled = true;
+			}
 			Scenes.Register();
-			OBTAVEL.SceneManagement.SceneLoaderBase.SwitchToScene(OBTAVEL.Scenes.Home.ToString(), OBTAVEL.SceneManagement.TransitionMethod.Direct);
+			OBTAVEL.SceneManagement.SceneLoaderBase.SwitchToScene(OBTAVEL.SceneManagement.SceneLoaderBase.first_scene, OBTAVEL.SceneManagement.TransitionMethod.Direct);
 			while (OBTAVEL.SceneManagement.SceneLoaderBase.IsLoadingLevel())
 				EngineLoop.RunFrame(Frame);
 		}
