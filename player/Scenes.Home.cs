@@ -17,6 +17,7 @@ namespace Player
 		/// </summary>
 		static void Home()
 		{
+			Add<AwakeStatic>(Obj("AwakeStatic"));
 			// In the order of AnimationPlayerController's flags, each with its voice.
 			string[] members = { "Liza", "Roza", "Papa", "Mama", "Genka", "Drug" };
 			string[] flags = { "f_Liza", "f_Roza", "f_Papa", "f_Mama", "f_Genka", "f_Droog" };

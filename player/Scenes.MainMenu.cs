@@ -36,6 +36,7 @@ namespace Player
 			Add<OpenURL>(more);
 			Add<ButtonClickSound>(more);
 
+			BundlesUi(canvas);
 			Add<HiddenInformation>(Ui("HiddenInfo", canvas, Vector2.one, Vector2.one, -50, -50, 100, 100, "transparent").gameObject);
 		}
 	}
