@@ -19,7 +19,8 @@ namespace OBTAVEL.ADS
 
         /// <summary>
         /// The unit id of this network for an ad kind, null when the settings give it none.
-        /// Banners and interstitials have params here; other kinds have none.
+        /// A network has two params: the banner unit serves the small and the native banner (AdSize tells
+        /// them apart), the interstitial unit the full-screen ads, interstitial and rewarded.
         /// </summary>
         public string GetUnitId(BannerAdType type)
         {
@@ -27,9 +28,9 @@ namespace OBTAVEL.ADS
                 units = AdsSettings.GetSettings(GetNecessaryParams());
 
             string param = null;
-            if (type == BannerAdType.Small)
+            if (type == BannerAdType.Small || type == BannerAdType.Native)
                 param = GetBannerParam();
-            else if (type == BannerAdType.Interstitial)
+            else if (type == BannerAdType.Interstitial || type == BannerAdType.Rewarded)
                 param = GetInterstitialParam();
 
             string unit;

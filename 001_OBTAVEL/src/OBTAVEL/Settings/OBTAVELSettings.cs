@@ -59,14 +59,16 @@ namespace OBTAVEL
 		public uint global_assets_version = 1;
 		public string global_assets_version_folder = "v1";
 
+		/// <summary> Unit ids of the ad providers by param name; DEMO and DEMO_VIDEO give the test units, HOME the in-house ones. </summary>
 		public AdsParam[] ads_provider_settings = new AdsParam[]{
 			new AdsParam("HIGHGAD_BANNER_ID", "DEMO"),
 			new AdsParam("HIGHGAD_INTERSTITIAL_ID", "DEMO"),
 			new AdsParam("MIDGAD_BANNER_ID", "DEMO"),
-			new AdsParam("MIDGAD_INTERSTITIAL_ID", "DEMO"),
+			new AdsParam("MIDGAD_INTERSTITIAL_ID", "DEMO_VIDEO"),
 			new AdsParam(HomeAdsProvider.HOMEADS_BANNER_ID, "HOME"),
 			new AdsParam("HOMEADS_INTERSTITIAL_ID", "HOME")
 		};
+		/// <summary> The ad networks in the order they are asked for an ad. </summary>
 		public AdNetwork[] providers_order = new AdNetwork[]{ AdNetwork.HIGHGAD, AdNetwork.MIDGAD, AdNetwork.HOMEADS };
 	}
 }
