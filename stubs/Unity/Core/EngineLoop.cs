@@ -169,7 +169,8 @@ namespace UnityEngine
 			{
 				b.m_awoken = true;
 				if (b is MonoBehaviour) Messages.Call(b, "Awake");
-				if (b.m_destroyed) return;
+				// A component that destroyed itself in Awake gets no further messages.
+				if (b.m_destroyed || pendingDestroy.Exists(p => ReferenceEquals(p.obj, b) && p.due <= Time.timeAsDouble)) return;
 				active = b.m_gameObject.activeInHierarchy;
 			}
 			bool on = active && b.m_enabled;
