@@ -66,9 +66,10 @@ namespace Player
 					EngineLoop.Run(Number(words[1]), Frame);
 					break;
 				case "tap":
-					Input.SetMouse(Point(rest), true);
+					Vector3 point = Point(rest);
+					Input.SetMouse(point, true);
 					EngineLoop.RunFrame(Frame);
-					Input.SetMouse(Point(rest), false);
+					Input.SetMouse(point, false);
 					EngineLoop.RunFrame(Frame);
 					break;
 				case "down":

@@ -48,6 +48,9 @@ namespace Player
 			Add<LoadingPercent>(Ui("LoadingPercent", canvas, new Vector2(0.5f, 0.5f), new Vector2(0.5f, 0.5f), 0, -100, 200, 50, null).gameObject);
 			RectTransform bar = Ui("LoadingBar", canvas, new Vector2(0.1f, 0.1f), new Vector2(0.9f, 0.1f), 0, 0, 0, 20, "loading_bar_back");
 			Add<LoadingProgressRect>(Ui("LoadingProgress", bar, Vector2.zero, Vector2.one, 0, 0, 0, 0, "loading_bar").gameObject);
+			// The loading screen only shows progress: taps go through it.
+			foreach (Graphic graphic in canvas.GetComponentsInChildren<Graphic>(true))
+				graphic.raycastTarget = false;
 		}
 
 		/// <summary>

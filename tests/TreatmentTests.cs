@@ -1,0 +1,168 @@
+using System.Collections.Generic;
+using System.Linq;
+using OBTAVEL;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static System.FormattableString;
+
+/// <summary>
+/// The treatment session in the player's DentistsCabinet, driven by typed drags, and the bill.
+/// </summary>
+public class TreatmentTests : EngineTest
+{
+	static string At(Component c, float dx = 0, float dy = 0) => Invariant($"{c.transform.position.x + dx} {c.transform.position.y + dy}");
+
+	static Tooth[] Teeth(System.Func<Tooth, bool> which) => Object.FindObjectsOfType<Tooth>().Where(which).ToArray();
+
+	/// <summary>
+	/// The saliva tube from its tray into the mouth; its group ends once the saliva is gone.
+	/// </summary>
+	static void InstallTube()
+	{
+		Run(2);
+		Play("down SalivaTube", "move 2.9 0", "up", "wait 6");
+	}
+
+	/// <summary>
+	/// The tube back onto the remover's tray, then a brace set.
+	/// </summary>
+	static void RemoveTubeAndChooseBraces()
+	{
+		Play("down SalivaTube", "move 4 0", "up", "wait 5", "tap Brackets3", "wait 1");
+	}
+
+	[Fact]
+	public void LoadingTheCabinetSpawnsTheNextCaseStoresItsDiseasesAndShowsTheFirstGroup()
+	{
+		PlayerPrefs.SetInt("Task", 6);
+		Open(OBTAVEL.Scenes.DentistsCabinet);
+		Run(2);
+
+		var diseases = BufferManager.GetVar<Dictionary<Disease, int>>(BufferManagerVars.Deseases);
+		Assert.Equal(new[] { 1, 1, 1, 3, 4 }, new[] { Disease.Black, Disease.Broken, Disease.Caries, Disease.Smell, Disease.Bacteries }.Select(d => diseases[d]));
+		Assert.Equal(7, PlayerPrefs.GetInt("Task"));
+		Assert.Equal(7.89f, GameObject.Find("SalivaTubeTray").transform.position.x, 2);
+		Assert.Equal(-20f, GameObject.Find("WaterTray").transform.position.x, 2);
+
+		// After case 6 the counter wraps: case 0 has no black, broken or caries teeth.
+		Open(OBTAVEL.Scenes.DentistsCabinet);
+		Assert.Equal(1, PlayerPrefs.GetInt("Task"));
+		Assert.DoesNotContain(Disease.Black, BufferManager.GetVar<Dictionary<Disease, int>>(BufferManagerVars.Deseases).Keys);
+	}
+
+	[Fact]
+	public void CaseZeroIsTreatedFromDragsGroupByGroupAndTheFinishButtonLoadsTheBill()
+	{
+		int treated = BufferManager.GetVar<int>(BufferManagerVars.CariedPatientsCount);
+		Open(OBTAVEL.Scenes.DentistsCabinet);
+		InstallTube();
+		Play("down Water", "move 0 0", "wait 5.5", "up", "wait 4", "down Probe");
+		foreach (Garbage garbage in Object.FindObjectsOfType<Garbage>())
+		{
+			// Three strokes through each patch: in and out, each moving more than 0.2 inside.
+			string x = Invariant($"{garbage.transform.position.x}"), y = garbage.transform.position.y > 0 ? "0.9" : "-0.9";
+			Play($"move {x} {y} 0.3", $"move {x} 0", $"move {x} {y}", $"move {x} 0");
+		}
+		Play("up", "wait 4", "down Toothbrush");
+		foreach (Tooth tooth in Teeth(t => t.IsYellow))
+			Play("move " + At(tooth), "wait 1.5");
+		Play("up", "wait 5");
+		Assert.Empty(Teeth(t => t.IsYellow || t.IsGarbage || t.IsScurf));
+		Assert.Equal(7.89f, GameObject.Find("TubeRemoverTray").transform.position.x, 2);
+
+		RemoveTubeAndChooseBraces();
+		Assert.NotNull(GameObject.Find("Braces3"));
+		Assert.NotNull(GameObject.Find("FinishButton"));
+		Play("click FinishButton", "wait 2");
+		Assert.Equal(treated + 1, BufferManager.GetVar<int>(BufferManagerVars.CariedPatientsCount));
+		Assert.Equal("Final", BufferManager.GetVar<string>(BufferManagerVars.Cabitet));
+		Assert.Equal(new[] { "[audio] play r-35", "[scene] loaded DentistsCabinetPatients" }, printed.Where(l => l.Contains("r-35 ") || l.Contains("loaded")).Skip(2).Select(l => l.Split(" (")[0]));
+	}
+
+	[Fact]
+	public void TheCameraZoomsToEachCariesToothInTurnAndReturnsBeforeTheSalivaRemover()
+	{
+		PlayerPrefs.SetInt("Task", 4);
+		Open(OBTAVEL.Scenes.DentistsCabinet);
+		InstallTube();
+		Play("down Toothbrush");
+		foreach (Tooth tooth in Teeth(t => t.IsYellow))
+			Play("move " + At(tooth), "wait 1.5");
+		Play("up", "wait 4", "down GlobalSyringe");
+		foreach (ParticleSystem point in Object.FindObjectsOfType<ParticleSystem>().Where(p => p.name.EndsWith("AnesthesiaPoint")))
+			Play("move " + At(point, 0.7f), "wait 1.5");
+		Play("up", "wait 5");
+
+		foreach (Tooth tooth in Teeth(t => t.IsCaries))
+		{
+			Assert.True(Vector2.Distance(tooth.transform.position, Camera.main.transform.position) < 0.01f);
+			Assert.Equal(2f, Camera.main.orthographicSize);
+			Play("down Drill", "move " + At(tooth), "wait 2", "up", "wait 2");
+			Play("down SealProbe", "move " + At(Object.FindObjectOfType<SealMaterial>(), 0.7f), "move " + At(tooth, 0.7f), "up", "wait 2");
+			Play("down CariesLight", "move " + At(tooth), "wait 1.5", "up", "wait 6");
+		}
+		Assert.True(((Vector2)Camera.main.transform.position).magnitude < 0.01f);
+		Assert.Equal(5f, Camera.main.orthographicSize);
+		Assert.Equal(7.89f, GameObject.Find("TubeRemoverTray").transform.position.x, 2);
+	}
+
+	[Fact]
+	public void TheBillListsTheTreatedDiseasesSpeaksThemAndLeadsBackToCharSelection()
+	{
+		BufferManager.SetVar(BufferManagerVars.Deseases, new Dictionary<Disease, int> { { Disease.Scurf, 2 }, { Disease.Black, 1 }, { Disease.Caries, 1 } });
+		BufferManager.SetVar(BufferManagerVars.Cabitet, "Final");
+		Open(OBTAVEL.Scenes.DentistsCabinetPatients);
+		Run(8);
+
+		// Each row: its price digit and count; syringes are the black teeth plus one caries.
+		var rows = Object.FindObjectOfType<Price>().transform.Cast<Transform>().Where(t => t.gameObject.activeSelf && t.childCount > 0).OrderByDescending(t => t.position.y);
+		Assert.Equal(new[] { "Stone 2 2", "Crushed 4 1", "Syringe 1 2", "Seal 3 1", "Brackets 5 ", "Total 1 8" },
+			rows.Select(r => r.name + " " + string.Join(" ", r.Cast<Transform>().Where(d => d.gameObject.activeSelf).Take(2).Select(d => d.GetComponent<SpriteRenderer>()?.sprite?.name.Replace("digit_", "")))));
+		Assert.Equal(new[] { "r-49", "r-57", "r-50", "r-56", "r-51", "r-57", "r-52", "r-56", "r-54", "r-66" },
+			printed.Where(l => l.StartsWith("[audio] play r-")).Select(l => l.Split(' ')[2]));
+
+		Play("tap BtnHidePrice", "wait 3");
+		Assert.Equal(10f, GameObject.Find("Price").transform.position.y, 2);
+		Assert.True(Object.FindObjectOfType<UIController>().PauseButton.gameObject.activeSelf);
+		Play("tap BtnNext", "wait 5");
+		Assert.Equal(new[] { "DentistsCabinetPatients", "DentistsCabinetFinish", "CharSelection" }, printed.Where(l => l.StartsWith("[scene] loaded")).Skip(1).Select(l => l.Split(' ')[2]));
+	}
+
+	[Fact]
+	public void PersonSpeakerWaitsForTheVoiceGroupThenTalksUntilItsVoiceEnds()
+	{
+		var person = new GameObject("Person");
+		var animator = person.AddComponent<Animator>();
+		var speaker = person.AddComponent<PersonSpeaker>();
+		OBTAVEL.Audio.AudioControllerBase.PlayVoice("r-9");
+		bool done = false;
+		speaker.Speak("r-10", true, () => done = true, 0.5f);
+
+		Run(0.3f);
+		Assert.Null(animator.GetCurrentStateName(1));
+		Run(0.4f);
+		Assert.Equal("talk_mouth", animator.GetCurrentStateName(1));
+		Run(0.5f);
+		Assert.Equal("stop_talk", animator.GetCurrentStateName(1));
+		Assert.False(done);
+		Run(0.5f);
+		Assert.True(done);
+	}
+
+	[Fact]
+	public void MessageManagerShowsTheTextForTheGivenTime()
+	{
+		var text = new GameObject("Message").AddComponent<Text>();
+		var manager = new GameObject("Messages").AddComponent<MessageManager>();
+		manager.MessageText = text;
+		text.enabled = false;
+
+		MessageManager.Instance.ShowMessage("Well done", 2);
+		Assert.True(text.enabled);
+		Assert.Equal("Well done", text.text);
+		Run(2.1f);
+		Assert.False(text.enabled);
+		Assert.Equal("Well done", text.text);
+	}
+}
