@@ -337,12 +337,12 @@ namespace Player
 
 		/// <summary>
 		/// An instrument on its tray, off screen until its group slides it in (the brackets panel
-		/// moves itself); a dragged one has a
-		/// rigidbody, and a disabled one lies under its cover.
+		/// moves itself); a dragged one has a rigidbody, and a disabled one lies under its cover.
 		/// </summary>
 		static T Instrument<T>(Transform parent, string name, InstrumentType type, InstrumentsGroupType group, AlignmentType alignment, int priority, bool cover = true, bool dragged = true, bool onTray = true) where T : BaseInstrument
 		{
-			GameObject tray = onTray ? Obj(name + "Tray", parent, -20, 0) : null;
+			// Apart from each other, so the heads of instruments a case leaves unused touch no other tray.
+			GameObject tray = onTray ? Obj(name + "Tray", parent, -20, parent.childCount * 2) : null;
 			if (onTray)
 				Sprite(tray, "tray", 0).sortingLayerName = "Instruments";
 			GameObject go = Obj(name, onTray ? tray.transform : parent);

@@ -396,6 +396,62 @@ public abstract class BaseInstrument : MonoBehaviour, IPointerUpHandler, IPointe
         return _isNecessary;
     }
     #endregion
+
+    #region Shared by the instruments
+    /// <summary>
+    /// The usual necessity rule: with something to treat, available once ready and waiting before;
+    /// with nothing left it ends, unless it is already not available.
+    /// </summary>
+    protected bool SetNecessity(bool isSomethingToTreat, bool isReady)
+    {
+        if (isSomethingToTreat)
+            UsingStateOfInstument = isReady ? InstrumentState.AvaliableToWork : InstrumentState.WaitingPreviousTreatment;
+        else if (UsingStateOfInstument != InstrumentState.NotAvaliableToWork)
+            UsingStateOfInstument = InstrumentState.TreatmentEnd;
+
+        return UsingStateOfInstument == InstrumentState.AvaliableToWork || UsingStateOfInstument == InstrumentState.WaitingPreviousTreatment;
+    }
+
+    /// <summary>
+    /// The drill's hide: frees the anchor, snaps the tray to EndPos and slides it to StartPos over
+    /// one second. A zoomed horizontal anchor is refreshed first, and its tray deactivated at the end.
+    /// </summary>
+    protected void SlideTrayAway()
+    {
+        _instumentIsShown = false;
+        _currentAlignmentAnchor.IsEmployed = false;
+
+        if (_currentAlignmentAnchor.AlingnmentOrientation == AlignmentType.ZoomedHorizontal)
+            _currentAlignmentAnchor.UpdateAnchor();
+
+        _instrumentTray.transform.position = _currentAlignmentAnchor.EndPos;
+
+        _instrumentTray.transform.DOMove(_currentAlignmentAnchor.StartPos, 1f).SetEase(Ease.InBack).OnComplete(() =>
+        {
+            InstumentIsShown = false;
+            if (_currentAlignmentAnchor.AlingnmentOrientation == AlignmentType.ZoomedHorizontal)
+                _instrumentTray.SetActive(false);
+        });
+    }
+
+    /// <summary>
+    /// Asks the mouth to point at what this instrument treats.
+    /// </summary>
+    protected void CallHelper()
+    {
+        if (OnHelperCall != null)
+            OnHelperCall(TypeOfInstrument);
+    }
+
+    /// <summary>
+    /// The tutorial voice on activation, cutting off the voice before it.
+    /// </summary>
+    protected void SpeakTutorial(string voice)
+    {
+        OBTAVEL.AudioController.Release(OBTAVEL.StreamGroup.VOICE);
+        OBTAVEL.AudioController.PlayVoice(voice);
+    }
+    #endregion
     #region Virtual methods
     /// <summary>
     /// Установка активности инструмента

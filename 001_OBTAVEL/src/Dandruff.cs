@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using DG.Tweening;
-using OBTAVEL;
-using OBTAVEL.Audio;
 using UnityEngine;
 
 /// <summary>
@@ -35,7 +33,7 @@ public class Dandruff : BaseInstrument
 
 	protected override void OnActivate()
 	{
-		TutorialSpeech();
+		SpeakTutorial("r-33");
 	}
 
 	/// <summary>
@@ -56,12 +54,6 @@ public class Dandruff : BaseInstrument
 		}
 	}
 	#endregion
-
-	private void TutorialSpeech()
-	{
-		AudioController.Release(StreamGroup.VOICE);
-		AudioController.PlayVoice("r-33");
-	}
 
 	private void ShowBacteriums()
 	{
@@ -89,47 +81,11 @@ public class Dandruff : BaseInstrument
 	/// </summary>
 	public override bool IsInstrumentNecessary(MouthStatistic statisticsToCheck, InstrumentsGroupType instrumetnGroupType)
 	{
-		if (_currentMouthStatistic.LivingBacteriums.Count > 0)
-		{
-			if (!_currentMouthStatistic.IsSalviaInMouth && !_currentMouthStatistic.IsNeedWater)
-			{
-				UsingStateOfInstument = InstrumentState.AvaliableToWork;
-			}
-			else
-			{
-				UsingStateOfInstument = InstrumentState.WaitingPreviousTreatment;
-			}
-		}
-		else if (UsingStateOfInstument != InstrumentState.NotAvaliableToWork)
-		{
-			UsingStateOfInstument = InstrumentState.TreatmentEnd;
-		}
-
-		return UsingStateOfInstument == InstrumentState.AvaliableToWork || UsingStateOfInstument == InstrumentState.WaitingPreviousTreatment;
+		return SetNecessity(_currentMouthStatistic.LivingBacteriums.Count > 0, !_currentMouthStatistic.IsSalviaInMouth && !_currentMouthStatistic.IsNeedWater);
 	}
 
-	/// <summary>
-	/// Same hide sequence as the drill.
-	/// </summary>
 	public override void HideInstrument()
 	{
-		_instumentIsShown = false;
-		_currentAlignmentAnchor.IsEmployed = false;
-
-		if (_currentAlignmentAnchor.AlingnmentOrientation == AlignmentType.ZoomedHorizontal)
-		{
-			_currentAlignmentAnchor.UpdateAnchor();
-		}
-
-		_instrumentTray.transform.position = _currentAlignmentAnchor.EndPos;
-
-		_instrumentTray.transform.DOMove(_currentAlignmentAnchor.StartPos, 1f).SetEase(Ease.InBack).OnComplete(() =>
-		{
-			InstumentIsShown = false;
-			if (_currentAlignmentAnchor.AlingnmentOrientation == AlignmentType.ZoomedHorizontal)
-			{
-				_instrumentTray.SetActive(false);
-			}
-		});
+		SlideTrayAway();
 	}
 }

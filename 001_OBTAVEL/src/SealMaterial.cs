@@ -66,44 +66,11 @@ public class SealMaterial : BaseInstrument
 	/// </summary>
 	public override bool IsInstrumentNecessary(MouthStatistic statisticsToCheck, InstrumentsGroupType instrumetnGroupType)
 	{
-		if (_currentMouthStatistic.SealNecessityTeeth.Count > 0)
-		{
-			UsingStateOfInstument = InstrumentState.AvaliableToWork;
-		}
-		else if (_currentMouthStatistic.CariesTeeth.Count > 0)
-		{
-			UsingStateOfInstument = InstrumentState.WaitingPreviousTreatment;
-		}
-		else if (UsingStateOfInstument != InstrumentState.NotAvaliableToWork)
-		{
-			UsingStateOfInstument = InstrumentState.TreatmentEnd;
-		}
-
-		return UsingStateOfInstument == InstrumentState.AvaliableToWork || UsingStateOfInstument == InstrumentState.WaitingPreviousTreatment;
+		return SetNecessity(_currentMouthStatistic.SealNecessityTeeth.Count > 0 || _currentMouthStatistic.CariesTeeth.Count > 0, _currentMouthStatistic.SealNecessityTeeth.Count > 0);
 	}
 
-	/// <summary>
-	/// Same hide sequence as the drill.
-	/// </summary>
 	public override void HideInstrument()
 	{
-		_instumentIsShown = false;
-		_currentAlignmentAnchor.IsEmployed = false;
-
-		if (_currentAlignmentAnchor.AlingnmentOrientation == AlignmentType.ZoomedHorizontal)
-		{
-			_currentAlignmentAnchor.UpdateAnchor();
-		}
-
-		_instrumentTray.transform.position = _currentAlignmentAnchor.EndPos;
-
-		_instrumentTray.transform.DOMove(_currentAlignmentAnchor.StartPos, 1f).SetEase(Ease.InBack).OnComplete(() =>
-		{
-			InstumentIsShown = false;
-			if (_currentAlignmentAnchor.AlingnmentOrientation == AlignmentType.ZoomedHorizontal)
-			{
-				_instrumentTray.SetActive(false);
-			}
-		});
+		SlideTrayAway();
 	}
 }

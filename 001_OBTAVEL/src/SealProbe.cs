@@ -1,6 +1,4 @@
 using System;
-using DG.Tweening;
-using OBTAVEL;
 using OBTAVEL.Audio;
 using UnityEngine;
 
@@ -32,7 +30,7 @@ public class SealProbe : BaseInstrument
 	{
 		if (_hasMaterial)
 		{
-			ShowHelper();
+			CallHelper();
 		}
 		else if (OnMaterialHelperCall != null)
 		{
@@ -47,14 +45,6 @@ public class SealProbe : BaseInstrument
 		if (!AudioControllerBase.IsSoundPlaying("r-39"))
 		{
 			AudioControllerBase.PlayVoice("r-41");
-		}
-	}
-
-	public void ShowHelper()
-	{
-		if (OnHelperCall != null)
-		{
-			OnHelperCall(TypeOfInstrument);
 		}
 	}
 
@@ -88,7 +78,7 @@ public class SealProbe : BaseInstrument
 	{
 		_hasMaterial = true;
 		_materialOnProbe.SetActive(true);
-		ShowHelper();
+		CallHelper();
 	}
 
 	/// <summary>
@@ -109,44 +99,11 @@ public class SealProbe : BaseInstrument
 	/// </summary>
 	public override bool IsInstrumentNecessary(MouthStatistic statisticsToCheck, InstrumentsGroupType instrumetnGroupType)
 	{
-		if (_currentMouthStatistic.SealNecessityTeeth.Count > 0)
-		{
-			UsingStateOfInstument = InstrumentState.AvaliableToWork;
-		}
-		else if (_currentMouthStatistic.CariesTeeth.Count > 0)
-		{
-			UsingStateOfInstument = InstrumentState.WaitingPreviousTreatment;
-		}
-		else if (UsingStateOfInstument != InstrumentState.NotAvaliableToWork)
-		{
-			UsingStateOfInstument = InstrumentState.TreatmentEnd;
-		}
-
-		return UsingStateOfInstument == InstrumentState.AvaliableToWork || UsingStateOfInstument == InstrumentState.WaitingPreviousTreatment;
+		return SetNecessity(_currentMouthStatistic.SealNecessityTeeth.Count > 0 || _currentMouthStatistic.CariesTeeth.Count > 0, _currentMouthStatistic.SealNecessityTeeth.Count > 0);
 	}
 
-	/// <summary>
-	/// Same hide sequence as the drill.
-	/// </summary>
 	public override void HideInstrument()
 	{
-		_instumentIsShown = false;
-		_currentAlignmentAnchor.IsEmployed = false;
-
-		if (_currentAlignmentAnchor.AlingnmentOrientation == AlignmentType.ZoomedHorizontal)
-		{
-			_currentAlignmentAnchor.UpdateAnchor();
-		}
-
-		_instrumentTray.transform.position = _currentAlignmentAnchor.EndPos;
-
-		_instrumentTray.transform.DOMove(_currentAlignmentAnchor.StartPos, 1f).SetEase(Ease.InBack).OnComplete(() =>
-		{
-			InstumentIsShown = false;
-			if (_currentAlignmentAnchor.AlingnmentOrientation == AlignmentType.ZoomedHorizontal)
-			{
-				_instrumentTray.SetActive(false);
-			}
-		});
+		SlideTrayAway();
 	}
 }

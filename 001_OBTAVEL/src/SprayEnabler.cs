@@ -1,5 +1,4 @@
 using System;
-using DG.Tweening;
 using OBTAVEL;
 using OBTAVEL.Audio;
 using UnityEngine;
@@ -27,7 +26,7 @@ public class SprayEnabler : BaseInstrument
 			OnSmellBegin();
 		}
 
-		TutorialSpeech();
+		SpeakTutorial("r-30");
 	}
 
 	protected override void OnDragBegin()
@@ -51,12 +50,6 @@ public class SprayEnabler : BaseInstrument
 		StopSpray();
 	}
 	#endregion
-
-	private void TutorialSpeech()
-	{
-		AudioController.Release(StreamGroup.VOICE);
-		AudioController.PlayVoice("r-30");
-	}
 
 	private void StopSpray()
 	{
@@ -90,52 +83,17 @@ public class SprayEnabler : BaseInstrument
 	/// </summary>
 	public override bool IsInstrumentNecessary(MouthStatistic statisticsToCheck, InstrumentsGroupType instrumetnGroupType)
 	{
-		if (_currentMouthStatistic.SmellsClouds.Count > 0)
-		{
-			if ((_currentMouthStatistic.LivingBacteriums.Count <= 0) &&
-				(_currentMouthStatistic.IsSalviaInMouth == false) &&
-				(_currentMouthStatistic.IsNeedWater == false) &&
-				(_currentMouthStatistic.GarbageTeeth.Count <= 0) &&
-				(_currentMouthStatistic.ScurfTeeth.Count <= 0) &&
-				(_currentMouthStatistic.YellowTeeth.Count <= 0))
-			{
-				UsingStateOfInstument = InstrumentState.AvaliableToWork;
-			}
-			else
-			{
-				UsingStateOfInstument = InstrumentState.WaitingPreviousTreatment;
-			}
-		}
-		else if (UsingStateOfInstument != InstrumentState.NotAvaliableToWork)
-		{
-			UsingStateOfInstument = InstrumentState.TreatmentEnd;
-		}
-
-		return UsingStateOfInstument == InstrumentState.AvaliableToWork || UsingStateOfInstument == InstrumentState.WaitingPreviousTreatment;
+		return SetNecessity(_currentMouthStatistic.SmellsClouds.Count > 0,
+			_currentMouthStatistic.LivingBacteriums.Count <= 0 &&
+			!_currentMouthStatistic.IsSalviaInMouth &&
+			!_currentMouthStatistic.IsNeedWater &&
+			_currentMouthStatistic.GarbageTeeth.Count <= 0 &&
+			_currentMouthStatistic.ScurfTeeth.Count <= 0 &&
+			_currentMouthStatistic.YellowTeeth.Count <= 0);
 	}
 
-	/// <summary>
-	/// Same hide sequence as the drill.
-	/// </summary>
 	public override void HideInstrument()
 	{
-		_instumentIsShown = false;
-		_currentAlignmentAnchor.IsEmployed = false;
-
-		if (_currentAlignmentAnchor.AlingnmentOrientation == AlignmentType.ZoomedHorizontal)
-		{
-			_currentAlignmentAnchor.UpdateAnchor();
-		}
-
-		_instrumentTray.transform.position = _currentAlignmentAnchor.EndPos;
-
-		_instrumentTray.transform.DOMove(_currentAlignmentAnchor.StartPos, 1f).SetEase(Ease.InBack).OnComplete(() =>
-		{
-			InstumentIsShown = false;
-			if (_currentAlignmentAnchor.AlingnmentOrientation == AlignmentType.ZoomedHorizontal)
-			{
-				_instrumentTray.SetActive(false);
-			}
-		});
+		SlideTrayAway();
 	}
 }

@@ -33,7 +33,7 @@ public class Syringe : BaseInstrument
 
 	protected override void OnActivate()
 	{
-		TutorialSpeech();
+		SpeakTutorial(IsGlobal ? "r-34" : "r-25");
 	}
 
 	protected override void OnDragBegin()
@@ -43,26 +43,9 @@ public class Syringe : BaseInstrument
 			onSyringeStart();
 		}
 
-		ShowHelper();
+		CallHelper();
 	}
 	#endregion
-
-	private void TutorialSpeech()
-	{
-		AudioController.Release(StreamGroup.VOICE);
-		if (IsGlobal)
-			AudioController.PlayVoice("r-34");
-		else
-			AudioController.PlayVoice("r-25");
-	}
-
-	public void ShowHelper()
-	{
-		if (OnHelperCall != null)
-		{
-			OnHelperCall(TypeOfInstrument);
-		}
-	}
 
 	/// <summary>
 	/// Only a held syringe injects, one place at a time. A Gum collider takes the local one, an
@@ -137,47 +120,11 @@ public class Syringe : BaseInstrument
 			? _currentMouthStatistic.GlobalAnesthesiaPoints.Count > 0
 			: _currentMouthStatistic.BadGumTeeth.Count > 0;
 
-		if (isSomethingToTreat)
-		{
-			if (_currentMouthStatistic.IsSalviaInMouth)
-			{
-				UsingStateOfInstument = InstrumentState.WaitingPreviousTreatment;
-			}
-			else
-			{
-				UsingStateOfInstument = InstrumentState.AvaliableToWork;
-			}
-		}
-		else if (UsingStateOfInstument != InstrumentState.NotAvaliableToWork)
-		{
-			UsingStateOfInstument = InstrumentState.TreatmentEnd;
-		}
-
-		return UsingStateOfInstument == InstrumentState.AvaliableToWork || UsingStateOfInstument == InstrumentState.WaitingPreviousTreatment;
+		return SetNecessity(isSomethingToTreat, !_currentMouthStatistic.IsSalviaInMouth);
 	}
 
-	/// <summary>
-	/// Same hide sequence as the drill.
-	/// </summary>
 	public override void HideInstrument()
 	{
-		_instumentIsShown = false;
-		_currentAlignmentAnchor.IsEmployed = false;
-
-		if (_currentAlignmentAnchor.AlingnmentOrientation == AlignmentType.ZoomedHorizontal)
-		{
-			_currentAlignmentAnchor.UpdateAnchor();
-		}
-
-		_instrumentTray.transform.position = _currentAlignmentAnchor.EndPos;
-
-		_instrumentTray.transform.DOMove(_currentAlignmentAnchor.StartPos, 1f).SetEase(Ease.InBack).OnComplete(() =>
-		{
-			InstumentIsShown = false;
-			if (_currentAlignmentAnchor.AlingnmentOrientation == AlignmentType.ZoomedHorizontal)
-			{
-				_instrumentTray.SetActive(false);
-			}
-		});
+		SlideTrayAway();
 	}
 }
