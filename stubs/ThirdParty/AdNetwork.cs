@@ -26,16 +26,6 @@ namespace AdNetworkStandIn
 
 		public static float ShowSeconds = 1f;
 
-		/// <summary>An engine reset (tests) forgets every load.</summary>
-		static AdService()
-		{
-			EngineLoop.OnReset += () =>
-			{
-				_interstitials.Clear();
-				_rewarded.Clear();
-			};
-		}
-
 		public static void ShowBanner(string unitId, string position, string size, Action<bool> loaded = null)
 		{
 			EngineLoop.Print("[ad] show banner " + unitId + " (" + position + ", " + size + ")");

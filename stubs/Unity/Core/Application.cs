@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine: Debug, Application, Screen, Handheld, Android Java bridge, PlayerPrefs, JsonUtility.
+// Stand-in for Unity's engine: Debug, Application, Screen, Android Java bridge, PlayerPrefs, JsonUtility.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -10,9 +10,9 @@ using System.Text.Json.Nodes;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17 }
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-	public enum SystemLanguage { Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese, Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown }
+	public enum RuntimePlatform { OSXPlayer = 1, WindowsPlayer = 2, IPhonePlayer = 8, Android = 11 }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
+	public enum SystemLanguage { English, French, German, Italian, Japanese, Korean, Portuguese, Russian, Spanish, Turkish, ChineseSimplified }
 
 	/// <summary>Log output, printed through EngineLoop.Print.</summary>
 	public static class Debug
@@ -21,21 +21,14 @@ namespace UnityEngine
 		public static bool isDebugBuild { get; set; }
 		static void Emit(string prefix, object message) => EngineLoop.Print(prefix + (message == null ? "Null" : message.ToString()));
 		public static void Log(object message) => Emit("", message);
-		public static void Log(object message, Object context) => Log(message);
 		public static void LogWarning(object message) => Emit("Warning: ", message);
-		public static void LogWarning(object message, Object context) => LogWarning(message);
 		public static void LogError(object message) => Emit("Error: ", message);
-		public static void LogError(object message, Object context) => LogError(message);
 		/// <summary>One line with the type and message; the stack trace goes to standard error.</summary>
 		public static void LogException(Exception e)
 		{
 			Emit("Exception: ", e == null ? null : e.GetType().Name + ": " + e.Message);
 			if (e != null) Console.Error.WriteLine(e);
 		}
-		public static void LogException(Exception e, Object context) => LogException(e);
-		public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
-		public static void Assert(bool condition) { if (!condition) Emit("Assertion failed", ""); }
-		public static void Assert(bool condition, object message) { if (!condition) Emit("Assertion failed: ", message); }
 	}
 
 	/// <summary>The running application; the settable statics are the stand-in's settings.</summary>
@@ -51,11 +44,8 @@ namespace UnityEngine
 		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
 		public static string persistentDataPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "persistent");
 		public static string streamingAssetsPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
-		public static string dataPath { get; set; } = AppContext.BaseDirectory;
-		public static int targetFrameRate { get; set; } = -1;
 
 		public static void OpenURL(string url) => EngineLoop.Print("[url] " + url);
-		public static void Quit() => EngineLoop.Print("[quit]");
 	}
 
 	/// <summary>The display; its size is a setting (default 1920x1080, landscape).</summary>
@@ -64,13 +54,6 @@ namespace UnityEngine
 		static int w = 1920, h = 1080;
 		public static int width { get { return w; } set { w = value; Canvas.PlaceScreenCanvases(); } }
 		public static int height { get { return h; } set { h = value; Canvas.PlaceScreenCanvases(); } }
-		internal static void Reset() { w = 1920; h = 1080; Canvas.PlaceScreenCanvases(); }
-	}
-
-	/// <summary>Device features.</summary>
-	public static class Handheld
-	{
-		public static void Vibrate() => EngineLoop.Print("[vibrate]");
 	}
 
 	/// <summary>A Java class of the Android player; the only one the game has is the vibration plugin.</summary>
@@ -134,7 +117,6 @@ namespace UnityEngine
 		public static float GetFloat(string key, float defaultValue = 0f) => Values.TryGetValue(key, out string v) && v[0] == 'f' ? float.Parse(v.Substring(1), CultureInfo.InvariantCulture) : defaultValue;
 		public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out string v) && v[0] == 's' ? v.Substring(1) : defaultValue;
 		public static bool HasKey(string key) => Values.ContainsKey(key);
-		public static void DeleteKey(string key) => Values.Remove(key);
 		public static void DeleteAll() => Values.Clear();
 
 		public static void Save()
@@ -150,10 +132,6 @@ namespace UnityEngine
 	/// <summary>JSON of an object's serialized fields (public, or marked SerializeField).</summary>
 	public static class JsonUtility
 	{
-		public static string ToJson(object obj) => ToJson(obj, false);
-		public static string ToJson(object obj, bool prettyPrint) =>
-			obj == null ? "" : FieldsNode(obj).ToJsonString(new System.Text.Json.JsonSerializerOptions { WriteIndented = prettyPrint });
-		public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
 		public static object FromJson(string json, Type type)
 		{
 			object o = typeof(ScriptableObject).IsAssignableFrom(type) ? ScriptableObject.CreateInstance(type) : Activator.CreateInstance(type, true);
@@ -172,30 +150,6 @@ namespace UnityEngine
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					if (!f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && !typeof(Delegate).IsAssignableFrom(f.FieldType))
 						yield return f;
-		}
-
-		static JsonNode ToNode(object v)
-		{
-			switch (v)
-			{
-				case null: return null;
-				case Object o: return new JsonObject { ["instanceID"] = o.GetInstanceID() };
-				case string s: return JsonValue.Create(s);
-				case bool b: return JsonValue.Create(b);
-				case Enum e: return JsonValue.Create(Convert.ToInt64(e));
-				case float f: return JsonValue.Create(f);
-				case double d: return JsonValue.Create(d);
-				case IConvertible c when v.GetType().IsPrimitive: return JsonValue.Create(Convert.ToInt64(c));
-				case IList l: return new JsonArray(l.Cast<object>().Select(ToNode).ToArray());
-			}
-			return FieldsNode(v);
-		}
-
-		static JsonObject FieldsNode(object v)
-		{
-			var obj = new JsonObject();
-			foreach (FieldInfo f in Fields(v.GetType())) obj[f.Name] = ToNode(f.GetValue(v));
-			return obj;
 		}
 
 		static void Fill(JsonObject node, object target)

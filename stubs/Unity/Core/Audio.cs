@@ -66,9 +66,8 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public bool loop, mute, ignoreListenerPause;
-		public float volume = 1f, pitch = 1f, spatialBlend;
+		public float volume = 1f, pitch = 1f;
 		public bool playOnAwake = true;
-		public int priority = 128;
 		public AudioMixerGroup outputAudioMixerGroup;
 
 		[NonSerialized] bool playing, paused;
@@ -77,7 +76,7 @@ namespace UnityEngine
 
 		public bool isPlaying => playing && !paused || oneShots.Count > 0;
 		public float time { get { return (float)position; } set { position = clip ? Mathf.Clamp(value, 0, clip.length) : 0; } }
-		public int timeSamples { get { return clip ? (int)(position * clip.frequency) : 0; } set { position = clip && clip.frequency > 0 ? (double)value / clip.frequency : 0; } }
+		public int timeSamples => clip ? (int)(position * clip.frequency) : 0;
 
 		string Group => outputAudioMixerGroup ? outputAudioMixerGroup.name : gameObject.name;
 
@@ -92,13 +91,6 @@ namespace UnityEngine
 			delay = Math.Max(0, seconds);
 			EngineLoop.Print("[audio] play " + clip.name + " (" + Group + ")");
 		}
-		public void PlayOneShot(AudioClip c) => PlayOneShot(c, 1f);
-		public void PlayOneShot(AudioClip c, float volumeScale)
-		{
-			if (!c || !isActiveAndEnabled) return;
-			oneShots.Add((c, c.length / Math.Max(1e-4, Math.Abs(pitch))));
-			EngineLoop.Print("[audio] play " + c.name + " (" + Group + ")");
-		}
 		public void Stop()
 		{
 			bool was = playing;
@@ -108,8 +100,6 @@ namespace UnityEngine
 			foreach (var s in oneShots) EngineLoop.Print("[audio] stop " + s.clip.name);
 			oneShots.Clear();
 		}
-		public void Pause() { if (playing) paused = true; }
-		public void UnPause() { paused = false; }
 
 		internal override void OnAdded() => EngineLoop.tickers.Add(this);
 		internal override void OnEngineEnable() { if (playOnAwake && clip && !playing) Play(); }
@@ -144,6 +134,5 @@ namespace UnityEngine.Audio
 	public class AudioMixerGroup : Object
 	{
 		public AudioMixerGroup() { }
-		public AudioMixerGroup(string name) { m_name = name; }
 	}
 }

@@ -12,19 +12,17 @@ namespace UnityEngine
 	{
 		[NonSerialized] internal bool m_started;
 
-		public bool useGUILayout { get; set; } = true;
 		public static void print(object message) => Debug.Log(message);
 
-		public Coroutine StartCoroutine(IEnumerator routine) => StartCoroutine(routine, null);
 		public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
 		public Coroutine StartCoroutine(string methodName, object value)
 		{
 			MethodInfo m = Messages.Find(GetType(), methodName).FirstOrDefault(x => typeof(IEnumerator).IsAssignableFrom(x.ReturnType));
 			if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
 			object[] args = m.GetParameters().Length == 0 ? null : new[] { value };
-			return StartCoroutine((IEnumerator)m.Invoke(this, args), methodName);
+			return StartCoroutine((IEnumerator)m.Invoke(this, args));
 		}
-		internal Coroutine StartCoroutine(IEnumerator routine, string methodName)
+		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			if (routine == null) throw new NullReferenceException("routine is null");
 			if (m_destroyed || !gameObject.activeInHierarchy)
@@ -32,7 +30,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
 				return null;
 			}
-			var c = new Coroutine(this, routine, methodName);
+			var c = new Coroutine(this, routine);
 			EngineLoop.coroutines.Add(c);
 			c.Step();
 			return c;
@@ -40,7 +38,6 @@ namespace UnityEngine
 
 		public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in Mine()) if (c.routine == routine) c.Stop(); }
 		public void StopCoroutine(Coroutine routine) { if (routine != null && routine.owner == this) routine.Stop(); }
-		public void StopCoroutine(string methodName) { foreach (Coroutine c in Mine()) if (c.methodName == methodName) c.Stop(); }
 		public void StopAllCoroutines() { foreach (Coroutine c in Mine()) c.Stop(); }
 		Coroutine[] Mine() => EngineLoop.coroutines.Where(c => c.owner == this && !c.done).ToArray();
 
@@ -50,9 +47,6 @@ namespace UnityEngine
 			EngineLoop.invokes.Add(new EngineLoop.Invoker { owner = this, method = methodName, due = Time.timeAsDouble + Math.Max(0, time), repeat = repeatRate });
 		}
 		public void CancelInvoke() => EngineLoop.invokes.RemoveAll(i => i.owner == this);
-		public void CancelInvoke(string methodName) => EngineLoop.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
-		public bool IsInvoking() => EngineLoop.invokes.Any(i => i.owner == this);
-		public bool IsInvoking(string methodName) => EngineLoop.invokes.Any(i => i.owner == this && i.method == methodName);
 	}
 
 	/// <summary>Finds and calls messages (private or public, also declared by base classes) by name.</summary>
@@ -92,7 +86,7 @@ namespace UnityEngine
 			object result;
 			try { result = m.Invoke(target, paramType[m] == null ? null : new[] { arg }); }
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException); return true; }
-			if (result is IEnumerator routine && target is MonoBehaviour mb) mb.StartCoroutine(routine, null);
+			if (result is IEnumerator routine && target is MonoBehaviour mb) mb.StartCoroutine(routine);
 			return true;
 		}
 	}

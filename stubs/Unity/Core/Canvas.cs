@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
+	public enum RenderMode { ScreenSpaceOverlay, WorldSpace }
 
 	/// <summary>Root of UI; a screen-space root canvas covers the screen in pixels (its RectTransform is driven).</summary>
 	[RequireComponent(typeof(RectTransform))]
@@ -43,7 +43,6 @@ namespace UnityEngine
 	/// <summary>Alpha and interaction of a UI subtree.</summary>
 	public sealed class CanvasGroup : Behaviour
 	{
-		public float alpha = 1f;
 		public bool interactable = true, blocksRaycasts = true, ignoreParentGroups;
 	}
 

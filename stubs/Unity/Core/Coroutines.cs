@@ -52,13 +52,6 @@ namespace UnityEngine
 		public override bool keepWaiting => !predicate();
 	}
 
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		readonly Func<bool> predicate;
-		public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-		public override bool keepWaiting => predicate();
-	}
-
 	/// <summary>A running coroutine: an IEnumerator stepped by the frame loop according to what it yields.</summary>
 	public sealed class Coroutine : YieldInstruction
 	{
@@ -66,7 +59,6 @@ namespace UnityEngine
 
 		internal readonly MonoBehaviour owner;
 		internal readonly IEnumerator routine;
-		internal readonly string methodName;
 		internal bool done;
 		internal Wait wait;
 		double until;
@@ -75,11 +67,10 @@ namespace UnityEngine
 		Coroutine nested;
 		readonly List<Coroutine> waiters = new List<Coroutine>();
 
-		internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			this.owner = owner;
 			this.routine = routine;
-			this.methodName = methodName;
 		}
 
 		/// <summary>Whether the coroutine resumes in this phase of the frame loop.</summary>
@@ -129,7 +120,7 @@ namespace UnityEngine
 						wait = Wait.Until; keepWaiting = () => cy.keepWaiting;
 						return;
 					case IEnumerator e:
-						var child = new Coroutine(owner, e, null);
+						var child = new Coroutine(owner, e);
 						EngineLoop.coroutines.Add(child);
 						nested = child;
 						child.Step();
@@ -172,15 +163,7 @@ namespace UnityEngine
 
 		public virtual bool isDone => m_isDone;
 		public virtual float progress => m_progress;
-		public int priority { get; set; }
-		public bool allowSceneActivation { get; set; } = true;
-
-		/// <summary>Raised when done; a handler added after that is called at once.</summary>
-		public event Action<AsyncOperation> completed
-		{
-			add { if (m_isDone) value?.Invoke(this); else m_completed += value; }
-			remove { m_completed -= value; }
-		}
+		public bool allowSceneActivation { get; } = true;
 
 		/// <summary>Marks the operation done (progress 1) and raises completed.</summary>
 		internal void Complete()

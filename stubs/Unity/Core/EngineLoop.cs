@@ -16,8 +16,6 @@ namespace UnityEngine
 		public static Action<string> Output = Console.WriteLine;
 		/// <summary>Raised at the end of each frame, after LateUpdate.</summary>
 		public static event Action OnFrameEnd;
-		/// <summary>Raised by Reset, after the engine's own state is cleared, so other stand-in parts clear theirs.</summary>
-		public static event Action OnReset;
 
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
@@ -93,33 +91,6 @@ namespace UnityEngine
 				Input.EndFrame();
 			}
 			finally { inFrame = false; }
-		}
-
-		/// <summary>Destroys every object, clears scenes and the stand-in's statics, time back to 0 (tests).</summary>
-		public static void Reset()
-		{
-			foreach (GameObject go in objects.ToArray())
-				if (go && go.transform.parent == null) DestroyNow(go);
-			objects.Clear();
-			behaviours.Clear();
-			coroutines.Clear();
-			invokes.Clear();
-			tickers.Clear();
-			pendingDestroy.Clear();
-			pendingRefresh.Clear();
-			deferDepth = 0;
-			fixedAccumulator = 0;
-			Time.Reset();
-			Input.Reset();
-			Random.ResetState();
-			SceneManager.Reset();
-			PlayerPrefs.Reset();
-			AudioListener.pause = false;
-			AudioListener.volume = 1f;
-			Physics2D.Reset();
-			Screen.Reset();
-			Resources.Reset();
-			OnReset?.Invoke();
 		}
 
 		// ---- messages ----
@@ -212,17 +183,6 @@ namespace UnityEngine
 		{
 			foreach (Coroutine c in coroutines.ToArray())
 				if (c.owner == mb) c.Stop();
-		}
-
-		internal static int RootIndex(Transform t)
-		{
-			int i = 0;
-			foreach (GameObject go in objects)
-			{
-				if (go.transform == t) return i;
-				if (go.transform.m_parent == null && go.m_scene == t.m_gameObject.m_scene) i++;
-			}
-			return -1;
 		}
 
 		// ---- coroutines and Invoke ----

@@ -3,23 +3,10 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
-	/// <summary>One finger on the screen.</summary>
-	public struct Touch
-	{
-		public int fingerId { get; set; }
-		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
-		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
-		public TouchPhase phase { get; set; }
-	}
-
 	/// <summary>Pointer and key state. One pointer: the mouse, which is also touch 0 while pressed.</summary>
 	public static class Input
 	{
-		static Vector3 mouse, lastFrameMouse;
+		static Vector3 mouse;
 		static bool held, downThisFrame, upThisFrame;
 		static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>(), keysHeld = new HashSet<KeyCode>();
 
@@ -47,19 +34,7 @@ namespace UnityEngine
 		public static bool GetMouseButtonUp(int button) => button == 0 && upThisFrame;
 
 		public static int touchCount => held || upThisFrame ? 1 : 0;
-		public static Touch GetTouch(int index)
-		{
-			if (index >= touchCount) throw new System.ArgumentException("Index out of bounds.");
-			TouchPhase phase = downThisFrame ? TouchPhase.Began : upThisFrame ? TouchPhase.Ended
-				: mouse != lastFrameMouse ? TouchPhase.Moved : TouchPhase.Stationary;
-			return new Touch
-			{
-				fingerId = 0, position = mouse, phase = phase, tapCount = 1,
-				deltaPosition = downThisFrame ? Vector2.zero : (Vector2)(mouse - lastFrameMouse), deltaTime = Time.unscaledDeltaTime,
-			};
-		}
 
-		public static bool GetKey(KeyCode key) => keysHeld.Contains(key) || key == KeyCode.Mouse0 && held;
 		public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key) || key == KeyCode.Mouse0 && downThisFrame;
 
 		/// <summary>End of frame: the "this frame" states are cleared.</summary>
@@ -68,26 +43,11 @@ namespace UnityEngine
 			downThisFrame = upThisFrame = false;
 			keysDown.Clear();
 			keysHeld.Clear();
-			lastFrameMouse = mouse;
-		}
-
-		internal static void Reset()
-		{
-			EndFrame();
-			held = false;
-			mouse = lastFrameMouse = Vector3.zero;
-			multiTouchEnabled = true;
 		}
 	}
 
 	public enum KeyCode
 	{
-		None = 0, Backspace = 8, Tab = 9, Clear = 12, Return = 13, Pause = 19, Escape = 27, Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		Delete = 127, UpArrow = 273, DownArrow, RightArrow, LeftArrow, Insert, Home, End, PageUp, PageDown,
-		F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
-		RightShift = 303, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt,
-		Menu = 319, Mouse0 = 323, Mouse1, Mouse2,
+		Escape = 27, Mouse0 = 323
 	}
 }

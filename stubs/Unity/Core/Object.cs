@@ -8,8 +8,6 @@ using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-
 	/// <summary>Base of everything the engine holds; a destroyed object compares equal to null.</summary>
 	public class Object
 	{
@@ -21,7 +19,6 @@ namespace UnityEngine
 		public string name { get { return GetName(); } set { SetName(value); } }
 		internal virtual string GetName() => m_name;
 		internal virtual void SetName(string value) { m_name = value ?? ""; }
-		public int GetInstanceID() => m_id;
 
 		static bool Alive(Object o) => (object)o != null && !o.m_destroyed;
 		public static implicit operator bool(Object o) => Alive(o);
@@ -38,13 +35,6 @@ namespace UnityEngine
 
 		// ---- Instantiate ----
 		public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, false, null, null);
-		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, false, null, null);
-		public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object => (T)Clone(original, parent, instantiateInWorldSpace, null, null);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, null, true, position, rotation);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Clone(original, parent, true, position, rotation);
-		public static Object Instantiate(Object original) => Clone(original, null, false, null, null);
-		public static Object Instantiate(Object original, Transform parent) => Clone(original, parent, false, null, null);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, null, true, position, rotation);
 
 		static Object Clone(Object original, Transform parent, bool worldStays, Vector3? pos, Quaternion? rot)
 		{
@@ -120,11 +110,9 @@ namespace UnityEngine
 		// ---- Find ----
 		public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T), false);
 		public static T FindObjectOfType<T>(bool includeInactive) where T : Object => (T)FindObjectOfType(typeof(T), includeInactive);
-		public static Object FindObjectOfType(Type type) => FindObjectOfType(type, false);
 		public static Object FindObjectOfType(Type type, bool includeInactive) => FindObjectsOfType(type, includeInactive).FirstOrDefault();
 		public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T), false).Cast<T>().ToArray();
 		public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object => FindObjectsOfType(typeof(T), includeInactive).Cast<T>().ToArray();
-		public static Object[] FindObjectsOfType(Type type) => FindObjectsOfType(type, false);
 		public static Object[] FindObjectsOfType(Type type, bool includeInactive)
 		{
 			var list = new List<Object>();
@@ -168,13 +156,10 @@ namespace UnityEngine
 		}
 
 		public Transform transform => m_transform;
-		public GameObject gameObject => this;
 		public bool activeSelf => m_activeSelf;
 		public bool activeInHierarchy => m_activeSelf && !m_destroyed && (m_transform.m_parent == null || m_transform.m_parent.m_gameObject.activeInHierarchy);
 		public string tag { get { return m_tag; } set { m_tag = value; } }
 		public int layer { get { return m_layer; } set { m_layer = value; } }
-		public Scene scene => new Scene(transform.root.m_gameObject.m_scene);
-		public bool CompareTag(string t) => m_tag == t;
 
 		public void SetActive(bool value)
 		{
@@ -210,7 +195,7 @@ namespace UnityEngine
 			}
 			if (type == typeof(Transform)) return m_transform;
 			if (require) foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
+				foreach (Type req in new[] { rc.m_Type0, rc.m_Type1 })
 					if (req != null && GetComponent(req) == null && !req.IsAbstract)
 						AddComponent(req);
 			var c = (Component)Activator.CreateInstance(type, true);
@@ -228,20 +213,12 @@ namespace UnityEngine
 				if (!c.m_destroyed && type.IsInstanceOfType(c)) return c;
 			return null;
 		}
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in m_components)
-				if (!c.m_destroyed && c.GetType().Name == type) return c;
-			return null;
-		}
 		public T[] GetComponents<T>() => GetComponents(typeof(T)).Cast<T>().ToArray();
 		public Component[] GetComponents(Type type) => m_components.Where(c => !c.m_destroyed && type.IsInstanceOfType(c)).ToArray();
-		public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
 
 		public T GetComponentInChildren<T>(bool includeInactive = false) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
 		public Component GetComponentInChildren(Type type, bool includeInactive = false) => GetComponentsInChildren(type, includeInactive).FirstOrDefault();
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(GetComponentsInChildren<T>(includeInactive)); }
 		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
 		{
 			var list = new List<Component>();
@@ -258,7 +235,6 @@ namespace UnityEngine
 
 		public T GetComponentInParent<T>(bool includeInactive = false) => (T)(object)GetComponentInParent(typeof(T), includeInactive);
 		public Component GetComponentInParent(Type type, bool includeInactive = false) => GetComponentsInParent(type, includeInactive).FirstOrDefault();
-		public T[] GetComponentsInParent<T>(bool includeInactive = false) => GetComponentsInParent(typeof(T), includeInactive).Cast<T>().ToArray();
 		public Component[] GetComponentsInParent(Type type, bool includeInactive = false)
 		{
 			var list = new List<Component>();
@@ -267,9 +243,6 @@ namespace UnityEngine
 					list.AddRange(t.m_gameObject.GetComponents(type));
 			return list.ToArray();
 		}
-
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => EngineLoop.SendMessageTo(this, methodName, value);
-		public void SendMessage(string methodName, SendMessageOptions options) => EngineLoop.SendMessageTo(this, methodName, null);
 
 		// ---- finding ----
 		/// <summary>Active object by name, or by path "a/b/c" from a root.</summary>
@@ -289,10 +262,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static GameObject FindWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
-		public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
-		public static GameObject[] FindGameObjectsWithTag(string tag) =>
-			EngineLoop.objects.Where(g => !g.m_destroyed && g.activeInHierarchy && g.m_tag == tag).ToArray();
 	}
 
 	/// <summary>A part attached to a GameObject.</summary>
@@ -301,7 +270,7 @@ namespace UnityEngine
 		[NonSerialized] internal GameObject m_gameObject;
 		public GameObject gameObject => m_gameObject;
 		public Transform transform => m_gameObject?.transform;
-		public string tag { get { return m_gameObject.tag; } set { m_gameObject.tag = value; } }
+		public string tag => m_gameObject.tag;
 		internal override string GetName() => m_gameObject != null ? m_gameObject.m_name : m_name;
 		internal override void SetName(string value) { if (m_gameObject != null) m_gameObject.m_name = value ?? ""; else m_name = value; }
 		public bool CompareTag(string t) => m_gameObject.m_tag == t;
@@ -312,20 +281,10 @@ namespace UnityEngine
 		internal virtual void OnRemoved() { }
 
 		public T GetComponent<T>() => m_gameObject.GetComponent<T>();
-		public Component GetComponent(Type type) => m_gameObject.GetComponent(type);
-		public Component GetComponent(string type) => m_gameObject.GetComponent(type);
 		public T[] GetComponents<T>() => m_gameObject.GetComponents<T>();
-		public Component[] GetComponents(Type type) => m_gameObject.GetComponents(type);
-		public void GetComponents<T>(List<T> results) => m_gameObject.GetComponents(results);
 		public T GetComponentInChildren<T>(bool includeInactive = false) => m_gameObject.GetComponentInChildren<T>(includeInactive);
-		public Component GetComponentInChildren(Type type, bool includeInactive = false) => m_gameObject.GetComponentInChildren(type, includeInactive);
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_gameObject.GetComponentsInChildren<T>(includeInactive);
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) => m_gameObject.GetComponentsInChildren(includeInactive, results);
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => m_gameObject.GetComponentsInChildren(type, includeInactive);
 		public T GetComponentInParent<T>(bool includeInactive = false) => m_gameObject.GetComponentInParent<T>(includeInactive);
-		public Component GetComponentInParent(Type type, bool includeInactive = false) => m_gameObject.GetComponentInParent(type, includeInactive);
-		public T[] GetComponentsInParent<T>(bool includeInactive = false) => m_gameObject.GetComponentsInParent<T>(includeInactive);
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => m_gameObject.SendMessage(methodName, value, options);
 	}
 
 	/// <summary>A component that can be enabled and disabled.</summary>
@@ -356,8 +315,6 @@ namespace UnityEngine
 			EngineLoop.CallAll(so, "OnEnable");
 			return so;
 		}
-		public static ScriptableObject CreateInstance(string className) =>
-			CreateInstance(AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(className)).First(t => t != null));
 	}
 
 	/// <summary>Copies serialized fields from one component to its clone, remapping references inside the copied tree.</summary>

@@ -1,5 +1,4 @@
 // Stand-in for Unity's engine: 2D physics, plainly (every collider is a world-space box; overlaps send trigger/collision messages).
-using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -14,7 +13,6 @@ namespace UnityEngine
 
 		static IEnumerable<Collider2D> Live(int layerMask) => colliders.Where(c => c.Live && (layerMask & (1 << c.gameObject.layer)) != 0);
 
-		public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers) => OverlapPointAll(point, layerMask).FirstOrDefault();
 		public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask = DefaultRaycastLayers) => Live(layerMask).Where(c => c.Contains(point)).ToArray();
 
 		/// <summary>One fixed step: overlaps send Enter/Stay/Exit.</summary>
@@ -55,8 +53,6 @@ namespace UnityEngine
 		{
 			if (c && c.gameObject.activeInHierarchy) EngineLoop.SendMessageTo(c.gameObject, message, arg);
 		}
-
-		internal static void Reset() { contacts.Clear(); colliders.Clear(); }
 	}
 
 	/// <summary>Details of a contact between two non-trigger colliders.</summary>
@@ -94,7 +90,6 @@ namespace UnityEngine
 		}
 
 		internal bool Contains(Vector2 p) { Bounds b = bounds; return p.x >= b.min.x && p.x <= b.max.x && p.y >= b.min.y && p.y <= b.max.y; }
-		public bool OverlapPoint(Vector2 point) => Live && Contains(point);
 
 		internal override void OnAdded() => Physics2D.colliders.Add(this);
 		internal override void OnRemoved() => Physics2D.colliders.Remove(this);
@@ -108,12 +103,6 @@ namespace UnityEngine
 			Vector2 h = size * 0.5f;
 			return new[] { new Vector2(-h.x, -h.y), new Vector2(h.x, -h.y), new Vector2(h.x, h.y), new Vector2(-h.x, h.y) };
 		}
-	}
-
-	public class CircleCollider2D : Collider2D
-	{
-		public float radius = 0.5f;
-		internal override Vector2[] LocalPoints() => new[] { new Vector2(-radius, -radius), new Vector2(radius, radius), new Vector2(-radius, radius), new Vector2(radius, -radius) };
 	}
 
 	public class PolygonCollider2D : Collider2D

@@ -9,11 +9,6 @@ namespace UnityEngine
 	public struct SortingLayer
 	{
 		static readonly List<string> names = new List<string> { "Default", "Instruments", "God" };
-		public int id { get; private set; }
-		public string name => names[id];
-		public int value => id;
-		/// <summary>Stand-in: the project's sorting layers, back to front.</summary>
-		public static void Define(params string[] layerNames) { names.Clear(); names.AddRange(layerNames); }
 		public static int NameToID(string name)
 		{
 			int i = names.IndexOf(name ?? "Default");
@@ -65,7 +60,7 @@ namespace UnityEngine
 		public int sortingOrder;
 		public bool enabled { get { return m_enabled; } set { m_enabled = value; } }
 		public string sortingLayerName { get { return SortingLayer.IDToName(m_sortingLayerID); } set { m_sortingLayerID = SortingLayer.NameToID(value); } }
-		public int sortingLayerID { get { return m_sortingLayerID; } set { m_sortingLayerID = value; } }
+		public int sortingLayerID => m_sortingLayerID;
 		public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
 	}
 
@@ -92,7 +87,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum ParticleSystemCurveMode { Constant, Curve, TwoCurves, TwoConstants }
+	public enum ParticleSystemCurveMode { Constant, Curve }
 	public enum ParticleSystemStopBehavior { StopEmittingAndClear, StopEmitting }
 
 	/// <summary>A particle emitter: emits while playing (duration, or forever when looping); particles live startLifetime.</summary>
@@ -104,13 +99,10 @@ namespace UnityEngine
 		{
 			public ParticleSystemCurveMode mode;
 			public float constantMin, constantMax, curveMultiplier;
-			public AnimationCurve curveMin, curveMax;
+			public AnimationCurve curveMax;
 			public MinMaxCurve(float constant) : this() { mode = ParticleSystemCurveMode.Constant; constantMin = constantMax = constant; curveMultiplier = 1; }
-			public MinMaxCurve(float min, float max) : this() { mode = ParticleSystemCurveMode.TwoConstants; constantMin = min; constantMax = max; curveMultiplier = 1; }
 			public MinMaxCurve(float multiplier, AnimationCurve curve) : this() { mode = ParticleSystemCurveMode.Curve; curveMultiplier = multiplier; curveMax = curve; }
-			public float constant { get { return constantMax; } set { constantMax = value; } }
-			public AnimationCurve curve { get { return curveMax; } set { curveMax = value; } }
-			public float Evaluate(float time) => mode == ParticleSystemCurveMode.Curve && curveMax != null ? curveMax.Evaluate(time) * curveMultiplier : constantMax;
+			public AnimationCurve curve => curveMax;
 			public static implicit operator MinMaxCurve(float constant) => new MinMaxCurve(constant);
 		}
 
@@ -127,8 +119,7 @@ namespace UnityEngine
 		public struct EmissionModule
 		{
 			internal ParticleSystem ps;
-			public MinMaxCurve rateOverTime { get { return ps.m_rate; } set { ps.m_rate = value; } }
-			public MinMaxCurve rate { get { return ps.m_rate; } set { ps.m_rate = value; } }
+			public MinMaxCurve rate => ps.m_rate;
 		}
 
 		public struct SizeOverLifetimeModule
@@ -149,11 +140,8 @@ namespace UnityEngine
 		public SizeOverLifetimeModule sizeOverLifetime => new SizeOverLifetimeModule { ps = this };
 		public bool loop { get { return m_loop; } set { m_loop = value; } }
 		public bool isPlaying => playing && !paused;
-		public bool isStopped => !playing && !paused;
 		bool Emitting => m_loop || elapsed < m_duration;
 		bool Emits => playing && !paused && Emitting;
-		/// <summary>Particles alive: the rate times the time emitted, up to a lifetime's worth.</summary>
-		public int particleCount => linger > 0 || Emits ? (int)Math.Ceiling(m_rate.constantMax * Math.Min(emittedFor, m_startLifetime.constantMax)) : 0;
 
 		public void SetEmissionRate(float rate) { m_rate = rate; }
 
@@ -178,9 +166,6 @@ namespace UnityEngine
 				if (stopBehavior == ParticleSystemStopBehavior.StopEmittingAndClear) p.linger = 0;
 			}
 		}
-		public void Pause(bool withChildren = true) { foreach (ParticleSystem p in Systems(withChildren)) if (p.playing) p.paused = true; }
-		public void Clear(bool withChildren = true) { foreach (ParticleSystem p in Systems(withChildren)) { p.linger = 0; p.emittedFor = 0; } }
-		public bool IsAlive() => IsAlive(true);
 		public bool IsAlive(bool withChildren) => Systems(withChildren).Any(p => p.Emits || p.linger > 0 || p.paused);
 
 		IEnumerable<ParticleSystem> Systems(bool withChildren) => withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this };
@@ -209,18 +194,12 @@ namespace UnityEngine
 	{
 		[NonSerialized] readonly Dictionary<int, string> states = new Dictionary<int, string>();
 		[NonSerialized] readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
-		public float speed = 1f;
 
 		public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) { states[Math.Max(0, layer)] = stateName; }
 		/// <summary>Stand-in: the state last played on that layer (null before any).</summary>
 		public string GetCurrentStateName(int layer = 0) => states.TryGetValue(layer, out string s) ? s : null;
 
 		public void SetTrigger(string name) => parameters[name] = true;
-		public void SetBool(string name, bool value) => parameters[name] = value;
-		public void SetInteger(string name, int value) => parameters[name] = value;
-		public void SetFloat(string name, float value) => parameters[name] = value;
-		/// <summary>Stand-in: the parameters set so far (a trigger stays set: no controller consumes it).</summary>
-		public IReadOnlyDictionary<string, object> Parameters => parameters;
 	}
 
 	/// <summary>An orthographic (or perspective) view of the world; Screen gives its pixel size.</summary>
@@ -228,15 +207,13 @@ namespace UnityEngine
 	{
 		public bool orthographic = true;
 		public float orthographicSize = 5f, fieldOfView = 60f;
-		public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
 		public Rect rect = new Rect(0, 0, 1, 1);
-		[NonSerialized] float m_aspect = -1;
 
 		/// <summary>The first enabled camera tagged MainCamera.</summary>
 		public static Camera main => EngineLoop.objects.Where(g => !g.m_destroyed && g.m_tag == "MainCamera" && g.activeInHierarchy)
 			.Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
 
-		public float aspect { get { return m_aspect > 0 ? m_aspect : (float)pixelWidth / pixelHeight; } set { m_aspect = value; } }
+		public float aspect => (float)pixelWidth / pixelHeight;
 		public int pixelWidth => (int)(Screen.width * rect.width);
 		public int pixelHeight => (int)(Screen.height * rect.height);
 		public Rect pixelRect => new Rect(rect.x * Screen.width, rect.y * Screen.height, pixelWidth, pixelHeight);

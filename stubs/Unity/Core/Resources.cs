@@ -11,39 +11,30 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		readonly byte[] data;
-		public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text ?? ""); }
 		internal TextAsset(byte[] bytes) { data = bytes; }
 		public string text => Encoding.UTF8.GetString(data);
-		public byte[] bytes => data;
 		public override string ToString() => text;
 	}
 
 	/// <summary>
 	/// Assets by path (no extension) under Root: .wav files are AudioClips, images are blank Sprites/Texture2Ds,
-	/// text files are TextAssets, .asset/.json files are ScriptableObjects filled from JSON; assets the player
-	/// registers come first.
+	/// text files are TextAssets, .asset/.json files are ScriptableObjects filled from JSON.
 	/// </summary>
 	public static class Resources
 	{
 		/// <summary>Stand-in: the folder the assets are read from.</summary>
 		public static string Root { get; set; } = Path.Combine(AppContext.BaseDirectory, "Resources");
 
-		static readonly Dictionary<string, Object> registered = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
 		static readonly Dictionary<(string, Type), Object> cache = new Dictionary<(string, Type), Object>();
 		static readonly string[] images = { ".png", ".jpg", ".jpeg", ".psd", ".tga" };
 		static readonly string[] texts = { ".txt", ".json", ".bytes", ".xml", ".csv", ".html", ".yaml" };
 
-		/// <summary>Stand-in: an asset built by the player (a prefab, a sprite) loadable at that path.</summary>
-		public static void Register(string path, Object asset) { registered[Norm(path)] = asset; }
-
 		static string Norm(string path) => (path ?? "").Replace('\\', '/').Trim('/');
 
-		public static Object Load(string path) => Load(path, typeof(Object));
 		public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
 		public static Object Load(string path, Type type)
 		{
 			path = Norm(path);
-			if (registered.TryGetValue(path, out Object r) && type.IsInstanceOfType(r)) return r;
 			string dir = Path.Combine(Root, Path.GetDirectoryName(path) ?? "");
 			if (!Directory.Exists(dir)) return null;
 			string name = Path.GetFileName(path);
@@ -57,13 +48,11 @@ namespace UnityEngine
 		}
 
 		public static T[] LoadAll<T>(string path) where T : Object => LoadAll(path, typeof(T)).Cast<T>().ToArray();
-		public static Object[] LoadAll(string path) => LoadAll(path, typeof(Object));
 		/// <summary>Every asset of the type in the folder and its subfolders.</summary>
 		public static Object[] LoadAll(string path, Type type)
 		{
 			path = Norm(path);
-			var list = registered.Where(p => (path == "" || p.Key.StartsWith(path + "/", StringComparison.OrdinalIgnoreCase) || string.Equals(p.Key, path, StringComparison.OrdinalIgnoreCase)) && type.IsInstanceOfType(p.Value))
-				.Select(p => p.Value).ToList();
+			var list = new List<Object>();
 			string dir = Path.Combine(Root, path);
 			if (Directory.Exists(dir))
 				foreach (string file in Directory.GetFiles(dir, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal))
@@ -103,7 +92,5 @@ namespace UnityEngine
 			else { o = (Object)JsonUtility.FromJson(File.ReadAllText(file), made); o.m_name = name; }
 			return cache[(file, made)] = o;
 		}
-
-		internal static void Reset() { cache.Clear(); }
 	}
 }

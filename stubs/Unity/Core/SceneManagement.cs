@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace UnityEngine.SceneManagement
 {
-	public enum LoadSceneMode { Single, Additive }
+	public enum LoadSceneMode { Single }
 
 	/// <summary>The engine's record of one loaded scene.</summary>
 	internal sealed class SceneData
@@ -26,15 +26,11 @@ namespace UnityEngine.SceneManagement
 		internal Scene(SceneData data) { this.data = data; }
 		public string name => data?.name;
 		public int buildIndex => data?.buildIndex ?? -1;
-		public bool isLoaded => data != null && data.loaded;
-		public bool IsValid() => data != null;
 		public GameObject[] GetRootGameObjects()
 		{
 			SceneData d = data;
 			return d == null ? new GameObject[0] : EngineLoop.objects.Where(g => !g.m_destroyed && g.transform.parent == null && g.m_scene == d).ToArray();
 		}
-		public static bool operator ==(Scene a, Scene b) => a.data == b.data;
-		public static bool operator !=(Scene a, Scene b) => a.data != b.data;
 		public override bool Equals(object o) => o is Scene s && s.data == data;
 		public override int GetHashCode() => data?.handle ?? 0;
 	}
@@ -77,8 +73,6 @@ namespace UnityEngine.SceneManagement
 		public static Scene GetActiveScene() => new Scene(ActiveSceneData());
 		// ---- loading ----
 		public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
-		public static void LoadScene(int sceneBuildIndex) => LoadScene(NameOf(sceneBuildIndex), LoadSceneMode.Single);
-		public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) => LoadScene(NameOf(sceneBuildIndex), mode);
 		/// <summary>Loads at the end of the current frame (at once when called between frames and outside another load).</summary>
 		public static void LoadScene(string sceneName, LoadSceneMode mode)
 		{
@@ -89,8 +83,6 @@ namespace UnityEngine.SceneManagement
 		}
 
 		public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
-		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => LoadSceneAsync(NameOf(sceneBuildIndex), LoadSceneMode.Single);
-		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) => LoadSceneAsync(NameOf(sceneBuildIndex), mode);
 		/// <summary>Progresses 0.3 a frame up to 0.9; then, once allowSceneActivation, loads and completes.</summary>
 		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
 		{
@@ -110,23 +102,6 @@ namespace UnityEngine.SceneManagement
 
 		[Obsolete("Use SceneManager.UnloadSceneAsync.")]
 		public static bool UnloadScene(string sceneName) => Unload(scenes.LastOrDefault(s => s.loaded && s.name == sceneName));
-		[Obsolete("Use SceneManager.UnloadSceneAsync.")]
-		public static bool UnloadScene(Scene scene) => Unload(scene.data);
-		[Obsolete("Use SceneManager.UnloadSceneAsync.")]
-		public static bool UnloadScene(int sceneBuildIndex) => Unload(scenes.LastOrDefault(s => s.loaded && s.buildIndex == sceneBuildIndex));
-		public static AsyncOperation UnloadSceneAsync(string sceneName) => UnloadAsync(scenes.LastOrDefault(s => s.loaded && s.name == sceneName));
-		public static AsyncOperation UnloadSceneAsync(Scene scene) => UnloadAsync(scene.data);
-		public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex) => UnloadAsync(scenes.LastOrDefault(s => s.loaded && s.buildIndex == sceneBuildIndex));
-
-		static AsyncOperation UnloadAsync(SceneData s)
-		{
-			if (s == null || !s.loaded) return null;
-			var op = new AsyncOperation();
-			asyncOps.Add((op, () => Unload(s), false));
-			return op;
-		}
-
-		static string NameOf(int index) => index >= 0 && index < BuildOrder.Length ? BuildOrder[index] : "#" + index;
 
 		static string Resolve(string sceneName)
 		{
@@ -215,16 +190,6 @@ namespace UnityEngine.SceneManagement
 				pending.RemoveAt(0);
 				a();
 			}
-		}
-
-		internal static void Reset()
-		{
-			scenes.Clear();
-			pending.Clear();
-			asyncOps.Clear();
-			loading = 0;
-			active = null;
-			dontDestroy = null;
 		}
 	}
 }

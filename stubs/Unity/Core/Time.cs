@@ -15,19 +15,8 @@ namespace UnityEngine
 		public static float deltaTime => s_inFixed ? fixedDeltaTime : s_deltaTime;
 		public static float unscaledDeltaTime => s_inFixed ? fixedDeltaTime : s_unscaledDeltaTime;
 		public static float unscaledTime => (float)s_unscaledTime;
-		public static float realtimeSinceStartup => (float)s_realtime;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float timeScale { get; set; } = 1f;
 		public static int frameCount => s_frameCount;
-
-		internal static void Reset()
-		{
-			s_time = s_unscaledTime = s_realtime = s_fixedTime = 0;
-			s_deltaTime = s_unscaledDeltaTime = 0;
-			s_frameCount = 0;
-			s_inFixed = false;
-			fixedDeltaTime = 0.02f;
-			timeScale = 1f;
-		}
 	}
 }

@@ -6,8 +6,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum Space { World, Self }
-
 	/// <summary>Position, rotation and scale of an object, and its place in the hierarchy.</summary>
 	public class Transform : Component, IEnumerable
 	{
@@ -35,8 +33,7 @@ namespace UnityEngine
 			get { return m_parent == null ? m_localRotation : m_parent.rotation * m_localRotation; }
 			set { m_localRotation = (m_parent == null ? value : Quaternion.Inverse(m_parent.rotation) * value).normalized; }
 		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 localEulerAngles { get { return m_localRotation.eulerAngles; } set { m_localRotation = Quaternion.Euler(value); } }
+		public Vector3 eulerAngles => rotation.eulerAngles;
 		public Vector3 lossyScale => m_parent == null ? m_localScale : Vector3.Scale(m_parent.lossyScale, m_localScale);
 
 		// ---- hierarchy ----
@@ -86,17 +83,6 @@ namespace UnityEngine
 			return t;
 		}
 
-		public int GetSiblingIndex() => m_parent == null ? EngineLoop.RootIndex(this) : m_parent.m_children.IndexOf(this);
-		public void SetSiblingIndex(int index)
-		{
-			if (m_parent == null) return;
-			List<Transform> list = m_parent.m_children;
-			list.Remove(this);
-			list.Insert(Math.Max(0, Math.Min(index, list.Count)), this);
-		}
-		public void SetAsFirstSibling() => SetSiblingIndex(0);
-		public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-
 		// ---- space conversion ----
 		public Vector3 TransformPoint(Vector3 p)
 		{
@@ -113,21 +99,9 @@ namespace UnityEngine
 			Vector3 r = m_localRotation * Vector3.Scale(m_localScale, v);
 			return m_parent == null ? r : m_parent.TransformVector(r);
 		}
-		public Vector3 TransformDirection(Vector3 d) => rotation * d;
 
 		Vector3 InvScale(Vector3 v) => new Vector3(Div(v.x, m_localScale.x), Div(v.y, m_localScale.y), Div(v.z, m_localScale.z));
 		static float Div(float a, float b) => b == 0 ? 0 : a / b;
-
-		// ---- movement ----
-		public void Translate(Vector3 v, Space relativeTo = Space.Self) { position += relativeTo == Space.World ? v : TransformDirection(v); }
-		public void Translate(float x, float y, float z, Space relativeTo = Space.Self) => Translate(new Vector3(x, y, z), relativeTo);
-		public void Rotate(Vector3 euler, Space relativeTo = Space.Self)
-		{
-			Quaternion q = Quaternion.Euler(euler);
-			if (relativeTo == Space.Self) localRotation = m_localRotation * q;
-			else rotation = q * rotation;
-		}
-		public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) => Rotate(new Vector3(x, y, z), relativeTo);
 	}
 
 	/// <summary>A transform laid out by anchors inside its parent rectangle (UI).</summary>
@@ -169,7 +143,6 @@ namespace UnityEngine
 		}
 
 		public Vector2 anchoredPosition { get { return m_anchoredPosition; } set { m_anchoredPosition = value; } }
-		public Vector3 anchoredPosition3D { get { return new Vector3(m_anchoredPosition.x, m_anchoredPosition.y, m_z); } set { m_anchoredPosition = value; m_z = value.z; } }
 		public Vector2 anchorMin { get { return m_anchorMin; } set { m_anchorMin = value; } }
 		public Vector2 anchorMax { get { return m_anchorMax; } set { m_anchorMax = value; } }
 		public Vector2 sizeDelta { get { return m_sizeDelta; } set { m_sizeDelta = value; } }
@@ -188,11 +161,6 @@ namespace UnityEngine
 		{
 			get { return m_anchoredPosition - Vector2.Scale(m_sizeDelta, m_pivot); }
 			set { Vector2 d = value - offsetMin; m_sizeDelta -= d; m_anchoredPosition += Vector2.Scale(d, Vector2.one - m_pivot); }
-		}
-		public Vector2 offsetMax
-		{
-			get { return m_anchoredPosition + Vector2.Scale(m_sizeDelta, Vector2.one - m_pivot); }
-			set { Vector2 d = value - offsetMax; m_sizeDelta += d; m_anchoredPosition += Vector2.Scale(d, m_pivot); }
 		}
 	}
 }

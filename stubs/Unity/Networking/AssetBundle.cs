@@ -14,11 +14,6 @@ namespace UnityEngine
 
 	public class AssetBundleRequest : AsyncOperation
 	{
-		public Object asset
-		{
-			get { return allAssets != null && allAssets.Length > 0 ? allAssets[0] : null; }
-		}
-
 		public Object[] allAssets { get; internal set; }
 	}
 
@@ -54,29 +49,6 @@ namespace UnityEngine
 			Hash128 hash;
 			return hashes.TryGetValue(assetBundleName, out hash) ? hash : default(Hash128);
 		}
-
-		/// <summary>The bundles this one needs, directly or through others.</summary>
-		public string[] GetAllDependencies(string assetBundleName)
-		{
-			var result = new List<string>();
-			var queue = new Queue<string>();
-			queue.Enqueue(assetBundleName);
-			while (queue.Count > 0)
-			{
-				string[] direct;
-				if (!dependencies.TryGetValue(queue.Dequeue(), out direct))
-					continue;
-				foreach (string dependency in direct)
-				{
-					if (dependency != assetBundleName && !result.Contains(dependency))
-					{
-						result.Add(dependency);
-						queue.Enqueue(dependency);
-					}
-				}
-			}
-			return result.ToArray();
-		}
 	}
 
 	public class AssetBundle : Object
@@ -89,7 +61,6 @@ namespace UnityEngine
 		static AssetBundle()
 		{
 			EngineLoop.OnFrameEnd += CompleteOperations;
-			EngineLoop.OnReset += () => completing.Clear();
 		}
 
 		AssetBundle() { }
@@ -155,29 +126,6 @@ namespace UnityEngine
 			return Later(new AssetBundleCreateRequest { assetBundle = LoadFromFile(path) });
 		}
 
-		public static AssetBundle LoadFromMemory(byte[] binary)
-		{
-			AssetBundle bundle = Open(string.Empty, binary);
-			if (bundle == null)
-				Debug.LogError("Failed to decompress data for the AssetBundle 'Memory'.");
-			return bundle;
-		}
-
-		public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary)
-		{
-			return Later(new AssetBundleCreateRequest { assetBundle = LoadFromMemory(binary) });
-		}
-
-		public string[] GetAllAssetNames()
-		{
-			return entries.Keys.Where(key => key != "AssetBundleManifest").Select(key => key.ToLowerInvariant()).ToArray();
-		}
-
-		public bool Contains(string name)
-		{
-			return Entry(name) != null;
-		}
-
 		/// <summary>The entry an asset name means: its path in the bundle, its file name, or its file name without extension.</summary>
 		string Entry(string name)
 		{
@@ -216,11 +164,6 @@ namespace UnityEngine
 			return type.IsInstanceOfType(asset) ? asset : null;
 		}
 
-		public Object LoadAsset(string name)
-		{
-			return LoadAsset(name, typeof(Object));
-		}
-
 		public Object LoadAsset(string name, Type type)
 		{
 			string key = Entry(name);
@@ -240,12 +183,6 @@ namespace UnityEngine
 		public T[] LoadAllAssets<T>() where T : Object
 		{
 			return LoadAllAssets(typeof(T)).Cast<T>().ToArray();
-		}
-
-		public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object
-		{
-			T asset = LoadAsset<T>(name);
-			return Later(new AssetBundleRequest { allAssets = asset != null ? new Object[] { asset } : new Object[0] });
 		}
 
 		public AssetBundleRequest LoadAllAssetsAsync<T>() where T : Object

@@ -1,29 +1,11 @@
-// Stand-in for UnityEngine.Caching and CachedAssetBundle: downloaded bundle versions kept by bundle name (the URL's file name) and Hash128 in a folder under Application.persistentDataPath.
-using System;
+// Stand-in for UnityEngine.Caching: downloaded bundle versions kept by bundle name (the URL's file name) and Hash128 in a folder under Application.persistentDataPath.
 using System.Collections.Generic;
 using System.IO;
 
 namespace UnityEngine
 {
-	public struct CachedAssetBundle
-	{
-		public string name;
-		public Hash128 hash;
-
-		public CachedAssetBundle(string name, Hash128 hash)
-		{
-			this.name = name;
-			this.hash = hash;
-		}
-	}
-
 	public static class Caching
 	{
-		public static bool ready
-		{
-			get { return true; }
-		}
-
 		static string Root
 		{
 			get { return Path.Combine(Application.persistentDataPath, "UnityCache"); }
@@ -66,11 +48,6 @@ namespace UnityEngine
 			return System.IO.File.Exists(File(url, hash));
 		}
 
-		public static bool IsVersionCached(CachedAssetBundle cachedBundle)
-		{
-			return IsVersionCached(cachedBundle.name, cachedBundle.hash);
-		}
-
 		public static void GetCachedVersions(string assetBundleName, List<Hash128> outCachedVersions)
 		{
 			outCachedVersions.Clear();
@@ -100,14 +77,6 @@ namespace UnityEngine
 				if (version != hash)
 					ClearCachedVersion(assetBundleName, version);
 			}
-			return true;
-		}
-
-		public static bool ClearAllCachedVersions(string assetBundleName)
-		{
-			string folder = Folder(assetBundleName);
-			if (Directory.Exists(folder))
-				Directory.Delete(folder, true);
 			return true;
 		}
 

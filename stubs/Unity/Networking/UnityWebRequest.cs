@@ -40,7 +40,6 @@ namespace UnityEngine.Networking
 		static UnityWebRequest()
 		{
 			EngineLoop.OnFrameEnd += CompletePending;
-			EngineLoop.OnReset += () => pending.Clear();
 		}
 
 		public UnityWebRequest(string url, string method, DownloadHandler downloadHandler)
@@ -50,29 +49,9 @@ namespace UnityEngine.Networking
 			this.downloadHandler = downloadHandler;
 		}
 
-		public static UnityWebRequest Get(string uri)
-		{
-			return new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer());
-		}
-
 		public bool isNetworkError
 		{
 			get { return result == Result.ConnectionError || result == Result.DataProcessingError; }
-		}
-
-		public bool isHttpError
-		{
-			get { return result == Result.ProtocolError; }
-		}
-
-		public float downloadProgress
-		{
-			get { return isDone ? 1f : 0f; }
-		}
-
-		public void SetRequestHeader(string name, string value)
-		{
-			requestHeaders[name] = value;
 		}
 
 		public string GetResponseHeader(string name)
@@ -207,24 +186,8 @@ namespace UnityEngine.Networking
 
 	public abstract class DownloadHandler : IDisposable
 	{
-		protected byte[] received;
-
-		public byte[] data
-		{
-			get { return received; }
-		}
-
-		public string text
-		{
-			get { return received != null ? System.Text.Encoding.UTF8.GetString(received) : null; }
-		}
-
 		/// <summary>Takes the downloaded body; returns an error message when it cannot be used.</summary>
-		internal virtual string Receive(byte[] body)
-		{
-			received = body;
-			return null;
-		}
+		internal abstract string Receive(byte[] body);
 
 		/// <summary>Takes the body from a local cache instead of the network, when there is one.</summary>
 		internal virtual bool TryCached()
@@ -234,8 +197,6 @@ namespace UnityEngine.Networking
 
 		public virtual void Dispose() { }
 	}
-
-	public sealed class DownloadHandlerBuffer : DownloadHandler { }
 
 	/// <summary>Makes an AssetBundle of the body; with a valid hash, keeps it in Caching and loads it from there next time.</summary>
 	public sealed class DownloadHandlerAssetBundle : DownloadHandler
@@ -250,11 +211,6 @@ namespace UnityEngine.Networking
 			this.hash = hash;
 		}
 
-		public AssetBundle assetBundle
-		{
-			get { return bundle; }
-		}
-
 		internal override bool TryCached()
 		{
 			byte[] body = hash.isValid ? Caching.Load(url, hash) : null;
@@ -263,7 +219,6 @@ namespace UnityEngine.Networking
 
 		internal override string Receive(byte[] body)
 		{
-			received = body;
 			bundle = AssetBundle.Open(Caching.BundleName(url), body);
 			if (bundle == null)
 				return "Failed to decompress data for the AssetBundle '" + url + "'.";

@@ -18,7 +18,6 @@ namespace UnityEngine.Playables
 		public double time;
 
 		[field: NonSerialized] public event Action<PlayableDirector> played;
-		[field: NonSerialized] public event Action<PlayableDirector> paused;
 		[field: NonSerialized] public event Action<PlayableDirector> stopped;
 
 		[NonSerialized] PlayableGraph graph;
@@ -42,29 +41,10 @@ namespace UnityEngine.Playables
 			get { return m_PlayableAsset != null ? m_PlayableAsset.duration : 0; }
 		}
 
-		public PlayableGraph playableGraph
-		{
-			get { return graph; }
-		}
-
 		void Start()
 		{
 			if (playOnAwake && !graph.IsValid())
 				Play();
-		}
-
-		public void Play(PlayableAsset asset)
-		{
-			if (asset != m_PlayableAsset)
-				Stop();
-			m_PlayableAsset = asset;
-			Play();
-		}
-
-		public void Play(PlayableAsset asset, DirectorWrapMode mode)
-		{
-			extrapolationMode = mode;
-			Play(asset);
 		}
 
 		/// <summary>Builds the graph on the first play (the asset's CreatePlayable), then plays from the current time.</summary>
@@ -86,23 +66,6 @@ namespace UnityEngine.Playables
 			Evaluate(0, FrameData.EvaluationType.Playback);
 		}
 
-		/// <summary>Holds at the current time; active clips get OnBehaviourPause.</summary>
-		public void Pause()
-		{
-			if (state != PlayState.Playing)
-				return;
-			state = PlayState.Paused;
-			PauseClips();
-			graph.Stop();
-			if (paused != null)
-				paused(this);
-		}
-
-		public void Resume()
-		{
-			Play();
-		}
-
 		/// <summary>Ends the play: the graph is destroyed and the time goes back to the start.</summary>
 		public void Stop()
 		{
@@ -116,18 +79,6 @@ namespace UnityEngine.Playables
 			time = initialTime;
 			if (stopped != null)
 				stopped(this);
-		}
-
-		/// <summary>Shows the current time without playing.</summary>
-		public void Evaluate()
-		{
-			if (!graph.IsValid() && m_PlayableAsset != null)
-			{
-				graph = PlayableGraph.Create(name);
-				graph.SetTimeUpdateMode(timeUpdateMode);
-				root = m_PlayableAsset.CreatePlayable(graph, gameObject);
-			}
-			Evaluate(0, FrameData.EvaluationType.Evaluate);
 		}
 
 		void PauseClips()

@@ -5,8 +5,8 @@ using System.Collections.Generic;
 namespace UnityEngine.Playables
 {
 	public enum PlayState { Paused, Playing }
-	public enum DirectorWrapMode { Hold, Loop, None }
-	public enum DirectorUpdateMode { DSPClock, GameTime, UnscaledGameTime, Manual }
+	public enum DirectorWrapMode { Loop, None }
+	public enum DirectorUpdateMode { GameTime, UnscaledGameTime, Manual }
 
 	public interface IPlayableAsset
 	{
@@ -66,13 +66,11 @@ namespace UnityEngine.Playables
 		public float effectiveWeight { get; internal set; }
 		public float effectiveSpeed { get; internal set; }
 		public EvaluationType evaluationType { get; internal set; }
-		public bool seekOccurred { get; internal set; }
 	}
 
 	/// <summary>One node of a graph: the behaviour it runs, its local time and duration.</summary>
 	internal class PlayableNode
 	{
-		internal PlayableGraph graph;
 		internal IPlayableBehaviour behaviour;
 		internal double time;
 		internal bool destroyed;
@@ -97,17 +95,11 @@ namespace UnityEngine.Playables
 			return graph.Add(null, inputCount);
 		}
 
-		public bool IsNull()
-		{
-			return node == null;
-		}
-
 		public bool IsValid()
 		{
 			return node != null && !node.destroyed;
 		}
 
-		public PlayableGraph GetGraph() { return node.graph; }
 		public double GetTime() { return node.time; }
 		public void SetTime(double value) { node.time = value; }
 
@@ -125,11 +117,6 @@ namespace UnityEngine.Playables
 	{
 		Playable playable;
 
-		public static ScriptPlayable<T> Create(PlayableGraph graph, int inputCount = 0)
-		{
-			return new ScriptPlayable<T> { playable = graph.Add(new T(), inputCount) };
-		}
-
 		/// <summary>The behaviour is a copy of the template (its Clone when it has one, else a field copy).</summary>
 		public static ScriptPlayable<T> Create(PlayableGraph graph, T template, int inputCount = 0)
 		{
@@ -143,14 +130,6 @@ namespace UnityEngine.Playables
 			return (T)clone.Invoke(template, null);
 		}
 
-		public T GetBehaviour()
-		{
-			return playable.behaviour as T;
-		}
-
-		public bool IsNull() { return playable.IsNull(); }
-		public bool IsValid() { return playable.IsValid(); }
-
 		public static implicit operator Playable(ScriptPlayable<T> playable)
 		{
 			return playable.playable;
@@ -162,7 +141,6 @@ namespace UnityEngine.Playables
 	{
 		internal class Data
 		{
-			internal string name;
 			internal DirectorUpdateMode updateMode = DirectorUpdateMode.GameTime;
 			internal readonly List<PlayableNode> nodes = new List<PlayableNode>();
 			internal bool playing;
@@ -173,12 +151,12 @@ namespace UnityEngine.Playables
 
 		public static PlayableGraph Create(string name = null)
 		{
-			return new PlayableGraph { data = new Data { name = name } };
+			return new PlayableGraph { data = new Data() };
 		}
 
 		internal Playable Add(IPlayableBehaviour behaviour, int inputCount)
 		{
-			var node = new PlayableNode { graph = this, behaviour = behaviour };
+			var node = new PlayableNode { behaviour = behaviour };
 			data.nodes.Add(node);
 			var playable = new Playable(node);
 			if (behaviour != null)

@@ -8,18 +8,14 @@ namespace UnityEngine.Timeline
 	[Flags]
 	public enum ClipCaps
 	{
-		None = 0,
 		Looping = 1,
-		Extrapolation = 2,
 		ClipIn = 4,
 		SpeedMultiplier = 8,
-		Blending = 16,
-		All = Looping | Extrapolation | ClipIn | SpeedMultiplier | Blending
+		Blending = 16
 	}
 
 	public interface ITimelineClipAsset
 	{
-		ClipCaps clipCaps { get; }
 	}
 
 	/// <summary>The clip asset types a track takes; the first one is what CreateDefaultClip makes.</summary>
@@ -96,11 +92,6 @@ namespace UnityEngine.Timeline
 
 		public TimelineAsset timelineAsset { get; internal set; }
 
-		public IEnumerable<TimelineClip> GetClips()
-		{
-			return m_Clips.ToArray();
-		}
-
 		public double start
 		{
 			get
@@ -126,15 +117,6 @@ namespace UnityEngine.Timeline
 		public override double duration
 		{
 			get { return end - start; }
-		}
-
-		/// <summary>A clip of this track's first TrackClipType.</summary>
-		public TimelineClip CreateDefaultClip()
-		{
-			var attributes = GetType().GetCustomAttributes(typeof(TrackClipTypeAttribute), true);
-			if (attributes.Length == 0)
-				throw new InvalidOperationException(GetType().Name + " has no TrackClipType to create a clip of");
-			return AddClip(ScriptableObject.CreateInstance(((TrackClipTypeAttribute)attributes[0]).inspectedType));
 		}
 
 		public TimelineClip CreateClip<T>() where T : ScriptableObject, IPlayableAsset
@@ -198,11 +180,6 @@ namespace UnityEngine.Timeline
 					result = Math.Max(result, track.end);
 				return result;
 			}
-		}
-
-		public IEnumerable<TrackAsset> GetOutputTracks()
-		{
-			return m_Tracks.ToArray();
 		}
 
 		/// <summary>Stand-in for building a timeline in code: a new track of type T at the end.</summary>

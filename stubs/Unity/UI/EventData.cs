@@ -14,16 +14,10 @@ namespace UnityEngine.EventSystems
 	public class BaseEventData
 	{
 		public EventSystem eventSystem;
-		public bool used { get; private set; }
 
 		public BaseEventData(EventSystem eventSystem)
 		{
 			this.eventSystem = eventSystem;
-		}
-
-		public void Use()
-		{
-			used = true;
 		}
 	}
 
@@ -36,16 +30,11 @@ namespace UnityEngine.EventSystems
 		public int sortingOrder;
 		public Vector3 worldPosition;
 		public Vector2 screenPosition;
-
-		public bool isValid
-		{
-			get { return gameObject != null; }
-		}
 	}
 
 	public class PointerEventData : BaseEventData
 	{
-		public enum InputButton { Left = 0, Right = 1, Middle = 2 }
+		public enum InputButton { Left = 0 }
 
 		public int pointerId;
 		public InputButton button;

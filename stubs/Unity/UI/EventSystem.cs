@@ -37,11 +37,6 @@ namespace UnityEngine.EventSystems
 		static bool pointerHeld;
 		static GameObject mouseTarget;
 
-		static EventSystem()
-		{
-			EngineLoop.OnReset += ResetInput;
-		}
-
 		protected override void OnEnable()
 		{
 			current = this;
@@ -51,12 +46,6 @@ namespace UnityEngine.EventSystems
 		{
 			if (current == this)
 				current = null;
-		}
-
-		/// <summary>True when the pointer is over an object that takes pointer events.</summary>
-		public bool IsPointerOverGameObject()
-		{
-			return Raycast(Input.mousePosition).isValid;
 		}
 
 		/// <summary>Everything under the pointer, topmost first: UI Graphics, then colliders.</summary>
@@ -282,15 +271,6 @@ namespace UnityEngine.EventSystems
 		public static Vector2 ScreenPoint(GameObject go)
 		{
 			return UIGeometry.ScreenPoint(go);
-		}
-
-		/// <summary>Forgets the held pointer (EngineLoop.Reset).</summary>
-		static void ResetInput()
-		{
-			pointer = null;
-			pointerHeld = false;
-			mouseTarget = null;
-			current = null;
 		}
 	}
 }

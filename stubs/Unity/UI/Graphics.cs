@@ -4,17 +4,6 @@ using UnityEngine.EventSystems;
 namespace UnityEngine
 {
 	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-
-	/// <summary>A font asset: a name only, nothing is drawn.</summary>
-	public class Font : Object
-	{
-		public Font() { }
-
-		public Font(string name)
-		{
-			this.name = name;
-		}
-	}
 }
 
 namespace UnityEngine.UI
@@ -43,11 +32,6 @@ namespace UnityEngine.UI
 			get { return GetComponent<RectTransform>(); }
 		}
 
-		public Canvas canvas
-		{
-			get { return GetComponentInParent<Canvas>(); }
-		}
-
 		public CanvasRenderer canvasRenderer
 		{
 			get { return GetComponent<CanvasRenderer>(); }
@@ -58,29 +42,19 @@ namespace UnityEngine.UI
 		{
 			canvasRenderer.SetAlpha(Mathf.Clamp01(alpha));
 		}
-
-		public virtual void SetNativeSize() { }
 	}
 
 	public abstract class MaskableGraphic : Graphic
 	{
-		public bool maskable = true;
 	}
 
 	public class Image : MaskableGraphic
 	{
-		public enum Type { Simple, Sliced, Tiled, Filled }
-		public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
+		public enum Type { Simple, Filled }
 
 		public Sprite sprite;
 		public Type type = Type.Simple;
-		public bool preserveAspect;
-		public FillMethod fillMethod = FillMethod.Radial360;
-		public int fillOrigin;
-		public bool fillClockwise = true;
-		public bool fillCenter = true;
 		[SerializeField] float m_FillAmount = 1f;
-		Sprite m_OverrideSprite;
 
 		public float fillAmount
 		{
@@ -88,27 +62,12 @@ namespace UnityEngine.UI
 			set { m_FillAmount = Mathf.Clamp01(value); }
 		}
 
-		public Sprite overrideSprite
-		{
-			get { return m_OverrideSprite != null ? m_OverrideSprite : sprite; }
-			set { m_OverrideSprite = value; }
-		}
-
-		/// <summary>Sizes the element to the sprite's pixels at 100 pixels per canvas unit.</summary>
-		public override void SetNativeSize()
-		{
-			Sprite active = overrideSprite;
-			if (active == null)
-				return;
-			float scale = 100f / active.pixelsPerUnit;
-			rectTransform.sizeDelta = new Vector2(active.rect.width * scale, active.rect.height * scale);
-		}
+		public Sprite overrideSprite => sprite;
 	}
 
 	public class Text : MaskableGraphic
 	{
 		[SerializeField] protected string m_Text = string.Empty;
-		public Font font;
 		public int fontSize = 14;
 		public TextAnchor alignment = TextAnchor.UpperLeft;
 		public bool resizeTextForBestFit;
@@ -133,7 +92,7 @@ namespace UnityEngine.UI
 	[RequireComponent(typeof(Canvas))]
 	public class CanvasScaler : UIBehaviour
 	{
-		public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize, ConstantPhysicalSize }
+		public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize }
 		public enum ScreenMatchMode { MatchWidthOrHeight, Expand, Shrink }
 
 		public ScaleMode uiScaleMode = ScaleMode.ConstantPixelSize;
@@ -141,7 +100,6 @@ namespace UnityEngine.UI
 		public Vector2 referenceResolution = new Vector2(800, 600);
 		public ScreenMatchMode screenMatchMode = ScreenMatchMode.MatchWidthOrHeight;
 		public float matchWidthOrHeight;
-		public float referencePixelsPerUnit = 100f;
 
 		/// <summary>Screen pixels per canvas unit for the current screen size.</summary>
 		internal float CurrentScale()

@@ -43,7 +43,7 @@ namespace UnityEngine.UI
 	/// <summary>Sizes its element to the preferred size of its content (applied in the stand-in's UI geometry).</summary>
 	public class ContentSizeFitter : UIBehaviour
 	{
-		public enum FitMode { Unconstrained, MinSize, PreferredSize }
+		public enum FitMode { Unconstrained }
 
 		public FitMode horizontalFit = FitMode.Unconstrained;
 		public FitMode verticalFit = FitMode.Unconstrained;

@@ -12,12 +12,6 @@ namespace UnityEngine.UI
 		[SerializeField] bool m_Interactable = true;
 		public Graphic targetGraphic;
 
-		public bool interactable
-		{
-			get { return m_Interactable; }
-			set { m_Interactable = value; }
-		}
-
 		/// <summary>Interactable itself and not switched off by an enclosing CanvasGroup.</summary>
 		public virtual bool IsInteractable()
 		{
@@ -50,11 +44,7 @@ namespace UnityEngine.UI
 
 		[SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
 
-		public ButtonClickedEvent onClick
-		{
-			get { return m_OnClick; }
-			set { m_OnClick = value; }
-		}
+		public ButtonClickedEvent onClick => m_OnClick;
 
 		public virtual void OnPointerClick(PointerEventData eventData)
 		{
@@ -66,34 +56,14 @@ namespace UnityEngine.UI
 
 	public class Toggle : Selectable, IPointerClickHandler
 	{
-		public enum ToggleTransition { None, Fade }
-
 		[System.Serializable]
 		public class ToggleEvent : UnityEvent<bool> { }
 
-		public ToggleTransition toggleTransition = ToggleTransition.Fade;
 		/// <summary>The checkmark: shown (alpha 1) while on, hidden while off.</summary>
 		public Graphic graphic;
 		public ToggleEvent onValueChanged = new ToggleEvent();
 		[SerializeField] ToggleGroup m_Group;
 		[SerializeField] bool m_IsOn;
-
-		public ToggleGroup group
-		{
-			get { return m_Group; }
-			set
-			{
-				if (m_Group != null)
-					m_Group.UnregisterToggle(this);
-				m_Group = value;
-				if (m_Group != null && IsActive())
-				{
-					m_Group.RegisterToggle(this);
-					if (m_IsOn)
-						m_Group.NotifyToggleOn(this);
-				}
-			}
-		}
 
 		public bool isOn
 		{
@@ -194,25 +164,6 @@ namespace UnityEngine.UI
 				else
 					other.SetIsOnWithoutNotify(false);
 			}
-		}
-
-		public bool AnyTogglesOn()
-		{
-			return toggles.Exists(t => t.isOn);
-		}
-
-		public void SetAllTogglesOff(bool sendCallback = true)
-		{
-			bool oldAllow = allowSwitchOff;
-			allowSwitchOff = true;
-			foreach (var toggle in toggles.ToArray())
-			{
-				if (sendCallback)
-					toggle.isOn = false;
-				else
-					toggle.SetIsOnWithoutNotify(false);
-			}
-			allowSwitchOff = oldAllow;
 		}
 	}
 
