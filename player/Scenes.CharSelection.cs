@@ -16,15 +16,13 @@ namespace Player
 			string[] reactions = { "d-2", "ml-1", "p-3", "m-3", "g-3", "l-2" };
 			string[] idles = { "Idle_1", "Baby_idle", "Papa_idle", "mama_idle", "0_Idle", "idle" };
 
-			GameObject characters = Obj("Characters");
+			GameObject[] characters = Patients(Obj("Characters").transform, -6.25f, -1, 2.5f);
 			var buttons = new List<BtnSelectChar>();
-			for (int i = 0; i < reactions.Length; i++)
+			for (int i = 0; i < characters.Length; i++)
 			{
-				var name = (CharNames)i;
-				GameObject character = Obj(name.ToString(), characters.transform, -6.25f + i * 2.5f, -1);
-				Sprite(character, name.ToString().ToLower());
+				GameObject character = characters[i];
 				Box(character, 2, 4);
-				Add<TypedCharacter>(character, new { Name = name });
+				Add<TypedCharacter>(character, new { Name = (CharNames)i });
 				Add<SkeletonAnimation>(character, new { _animationName = idles[i], loop = true });
 				buttons.Add(Add<BtnSelectChar>(character, new
 				{

@@ -1,6 +1,4 @@
-using System.Collections.Generic;
-using Spine.Unity;
-using UnityEngine;
+using System.Linq;
 using static Player.Build;
 
 namespace Player
@@ -13,20 +11,9 @@ namespace Player
 		/// </summary>
 		static void DentistsCabinetFinish()
 		{
-			Sprite(Obj("Cabinet"), "cabinet_background", -10);
-			GameObject roza = Obj("Roza", null, -4, -1);
-			Sprite(roza, "roza");
-			var animRoza = Add<SkeletonAnimation>(roza, new { _animationName = "D_Body_med_idle", loop = true });
-
-			GameObject patients = Obj("Patients");
-			var characters = new List<TypedCharacter>();
-			for (int i = 0; i < 6; i++)
-			{
-				var name = (CharNames)i;
-				GameObject patient = Obj(name.ToString(), patients.transform, 2, -1);
-				Sprite(patient, name.ToString().ToLower());
-				characters.Add(Add<TypedCharacter>(patient, new { Name = name }));
-			}
+			Cabinet();
+			var animRoza = Roza();
+			var characters = Patients(Obj("Patients").transform, 2, -1, 0).Select((p, i) => Add<TypedCharacter>(p, new { Name = (CharNames)i })).ToList();
 			Add<DantistCabinetFinish_Contr>(Obj("DentistsCabinetFinish"), new { animRoza, _availableCharacters = characters });
 			PauseUi();
 			LoadingUi();

@@ -15,7 +15,7 @@ namespace Player
 		/// </summary>
 		static void DentistsCabinetPatients()
 		{
-			Sprite(Obj("Cabinet"), "cabinet_background", -10);
+			Cabinet();
 			GameObject hippy = Obj("Hippy", null, -6, -1);
 			Sprite(hippy, "hippy");
 			Add<Animator>(hippy);
@@ -23,10 +23,8 @@ namespace Player
 
 			GameObject waiting = Obj("WaitingPatients");
 			var patients = new List<RectTransform>();
-			for (int i = 0; i < 6; i++)
+			foreach (GameObject patient in Patients(waiting.transform, 2, -2, 1.2f))
 			{
-				GameObject patient = Obj(((CharNames)i).ToString(), waiting.transform, 2 + i * 1.2f, -2);
-				Sprite(patient, ((CharNames)i).ToString().ToLower());
 				patient.SetActive(false);
 				patients.Add(Add<RectTransform>(patient));
 			}

@@ -13,12 +13,9 @@ namespace Player
 		/// </summary>
 		static void DentistsCabinetPatientsIntro()
 		{
-			Sprite(Obj("Cabinet"), "cabinet_background", -10);
+			Cabinet();
 			Sprite(Obj("Chair", null, 1, -1.5f), "chair", -1);
-
-			GameObject roza = Obj("Roza", null, -4, -1);
-			Sprite(roza, "roza");
-			var animRoza = Add<SkeletonAnimation>(roza, new { _animationName = "D_Body_med_idle", loop = true });
+			var animRoza = Roza();
 
 			GameObject patients = Obj("Patients");
 			GameObject points = Obj("CameraPoints");

@@ -1,5 +1,6 @@
 using OBTAVEL;
 using OBTAVEL.SceneManagement;
+using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;
 using static Player.Build;
@@ -7,7 +8,8 @@ using static Player.Build;
 namespace Player
 {
 	/// <summary>
-	/// The UI that the game scenes share: the pause buttons and the loading screen.
+	/// What the game scenes share: the pause buttons, the loading screen, the cabinet, Roza and
+	/// the patients.
 	/// </summary>
 	public static partial class Scenes
 	{
@@ -34,6 +36,37 @@ namespace Player
 				Fader = fader,
 			});
 			Add<PauseButton>(ui.ResumeButton.gameObject).pause = false;
+		}
+
+		static void Cabinet()
+		{
+			Sprite(Obj("Cabinet"), "cabinet_background", -10);
+		}
+
+		/// <summary>
+		/// Roza by the chair in her idle animation.
+		/// </summary>
+		static SkeletonAnimation Roza()
+		{
+			GameObject roza = Obj("Roza", null, -4, -1);
+			Sprite(roza, "roza");
+			return Add<SkeletonAnimation>(roza, new { _animationName = "D_Body_med_idle", loop = true });
+		}
+
+		/// <summary>
+		/// The six patients in CharNames order under the parent, each with its sprite, dx apart
+		/// from x.
+		/// </summary>
+		static GameObject[] Patients(Transform parent, float x, float y, float dx)
+		{
+			var patients = new GameObject[6];
+			for (int i = 0; i < patients.Length; i++)
+			{
+				string name = ((CharNames)i).ToString();
+				patients[i] = Obj(name, parent, x + i * dx, y);
+				Sprite(patients[i], name.ToLower());
+			}
+			return patients;
 		}
 
 		/// <summary>

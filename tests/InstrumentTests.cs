@@ -4,43 +4,16 @@ using OBTAVEL;
 using Spine.Unity;
 using UnityEngine;
 using Xunit;
-using static System.FormattableString;
 
 /// <summary>
 /// The instruments' treatments in the player's DentistsCabinet, driven by typed drags. Each step
 /// below treats one problem; the cases reach an instrument through the steps before its group.
 /// </summary>
-public class InstrumentTests : EngineTest
+public class InstrumentTests : CabinetTest
 {
-	static string At(Component c, float dx = 0, float dy = 0) => Invariant($"{c.transform.position.x + dx} {c.transform.position.y + dy}");
-
-	static Tooth[] Teeth(System.Func<Tooth, bool> which) => Object.FindObjectsOfType<Tooth>().Where(which).ToArray();
-
 	static bool Enabled(string instrument) => GameObject.Find(instrument).GetComponent<BaseInstrument>().Enabled;
 
 	static string Expression() => Object.FindObjectOfType<SkeletonAnimation>().AnimationState.GetCurrent(0).Animation.Name;
-
-	static void Case(int task)
-	{
-		PlayerPrefs.SetInt("Task", task);
-		Open(OBTAVEL.Scenes.DentistsCabinet);
-		Run(2);
-		Play("down SalivaTube", "move 2.9 0", "up", "wait 6");
-	}
-
-	/// <summary>
-	/// The probe through each patch: three strokes in and out.
-	/// </summary>
-	static void Scrape()
-	{
-		Play("down Probe");
-		foreach (Garbage garbage in Object.FindObjectsOfType<Garbage>())
-		{
-			string x = Invariant($"{garbage.transform.position.x}"), y = garbage.transform.position.y > 0 ? "0.9" : "-0.9";
-			Play($"move {x} {y} 0.3", $"move {x} 0", $"move {x} {y}", $"move {x} 0");
-		}
-		Play("up", "wait 4");
-	}
 
 	static void Magnify()
 	{
@@ -73,19 +46,6 @@ public class InstrumentTests : EngineTest
 		Play("down Nippers", "move " + At(black, 0, 1.5f * side), "move " + At(black), "wait 0.5", "move " + At(black, 0, -2.5f * side) + " 3", "up", "wait 4");
 		ImplantMovable implant = Object.FindObjectsOfType<ImplantMovable>().First(i => i.ImplantIndex == black.ToothIndex);
 		Play("down " + At(implant), "move " + At(black, 0.5f), "up", "wait 4");
-	}
-
-	static void GlobalSyringe()
-	{
-		Play("down GlobalSyringe");
-		foreach (ParticleSystem point in Object.FindObjectsOfType<ParticleSystem>().Where(p => p.name.EndsWith("AnesthesiaPoint")))
-			Play("move " + At(point, 0.7f), "wait 1.5");
-		Play("up", "wait 5");
-	}
-
-	static void Seal(Tooth tooth)
-	{
-		Play("down SealProbe", "move " + At(Object.FindObjectOfType<SealMaterial>(), 0.7f), "move " + At(tooth, 0.7f), "up", "wait 2");
 	}
 
 	[Fact]
@@ -167,7 +127,7 @@ public class InstrumentTests : EngineTest
 		// A press on an instrument that is not its turn reminds of the saliva through its cover.
 		Play("tap Water/Cover");
 		Assert.Contains("[audio] play r-20 ([Sounds] AudioSources)", printed);
-		Play("down SalivaTube", "move 2.9 0", "up", "wait 6");
+		InstallTube();
 		Play("down Water", "move 0 0", "wait 5.5", "up", "wait 4");
 		Magnify();
 		Scrape();
@@ -195,7 +155,8 @@ public class InstrumentTests : EngineTest
 		Play("down Drill", "move " + At(caries), "wait 2", "up", "wait 2");
 		Seal(caries);
 		Play("down CariesLight", "move " + At(caries), "wait 1.5", "up", "wait 6");
-		Play("down SalivaTube", "move 4 0", "up", "wait 5", "tap Brackets3", "wait 1", "click FinishButton", "wait 11");
+		RemoveTubeAndChooseBraces();
+		Play("click FinishButton", "wait 11");
 
 		var rows = Object.FindObjectOfType<Price>().transform.Cast<Transform>().Where(t => t.gameObject.activeSelf && t.childCount > 0).OrderByDescending(t => t.position.y);
 		Assert.Equal(new[] { "Brush", "Spray", "Lupa", "Stone", "Crushed", "Syringe", "Seal", "Parts", "Brackets", "Total" }, rows.Select(r => r.name));

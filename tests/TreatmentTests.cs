@@ -4,34 +4,12 @@ using OBTAVEL;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using static System.FormattableString;
 
 /// <summary>
 /// The treatment session in the player's DentistsCabinet, driven by typed drags, and the bill.
 /// </summary>
-public class TreatmentTests : EngineTest
+public class TreatmentTests : CabinetTest
 {
-	static string At(Component c, float dx = 0, float dy = 0) => Invariant($"{c.transform.position.x + dx} {c.transform.position.y + dy}");
-
-	static Tooth[] Teeth(System.Func<Tooth, bool> which) => Object.FindObjectsOfType<Tooth>().Where(which).ToArray();
-
-	/// <summary>
-	/// The saliva tube from its tray into the mouth; its group ends once the saliva is gone.
-	/// </summary>
-	static void InstallTube()
-	{
-		Run(2);
-		Play("down SalivaTube", "move 2.9 0", "up", "wait 6");
-	}
-
-	/// <summary>
-	/// The tube back onto the remover's tray, then a brace set.
-	/// </summary>
-	static void RemoveTubeAndChooseBraces()
-	{
-		Play("down SalivaTube", "move 4 0", "up", "wait 5", "tap Brackets3", "wait 1");
-	}
-
 	[Fact]
 	public void LoadingTheCabinetSpawnsTheNextCaseStoresItsDiseasesAndShowsTheFirstGroup()
 	{
@@ -55,16 +33,13 @@ public class TreatmentTests : EngineTest
 	public void CaseZeroIsTreatedFromDragsGroupByGroupAndTheFinishButtonLoadsTheBill()
 	{
 		int treated = BufferManager.GetVar<int>(BufferManagerVars.CariedPatientsCount);
+		// No task stored yet: the cabinet starts at case zero.
 		Open(OBTAVEL.Scenes.DentistsCabinet);
+		Run(2);
 		InstallTube();
-		Play("down Water", "move 0 0", "wait 5.5", "up", "wait 4", "down Probe");
-		foreach (Garbage garbage in Object.FindObjectsOfType<Garbage>())
-		{
-			// Three strokes through each patch: in and out, each moving more than 0.2 inside.
-			string x = Invariant($"{garbage.transform.position.x}"), y = garbage.transform.position.y > 0 ? "0.9" : "-0.9";
-			Play($"move {x} {y} 0.3", $"move {x} 0", $"move {x} {y}", $"move {x} 0");
-		}
-		Play("up", "wait 4", "down Toothbrush");
+		Play("down Water", "move 0 0", "wait 5.5", "up", "wait 4");
+		Scrape();
+		Play("down Toothbrush");
 		foreach (Tooth tooth in Teeth(t => t.IsYellow))
 			Play("move " + At(tooth), "wait 1.5");
 		Play("up", "wait 5");
@@ -83,23 +58,19 @@ public class TreatmentTests : EngineTest
 	[Fact]
 	public void TheCameraZoomsToEachCariesToothInTurnAndReturnsBeforeTheSalivaRemover()
 	{
-		PlayerPrefs.SetInt("Task", 4);
-		Open(OBTAVEL.Scenes.DentistsCabinet);
-		InstallTube();
+		Case(4);
 		Play("down Toothbrush");
 		foreach (Tooth tooth in Teeth(t => t.IsYellow))
 			Play("move " + At(tooth), "wait 1.5");
-		Play("up", "wait 4", "down GlobalSyringe");
-		foreach (ParticleSystem point in Object.FindObjectsOfType<ParticleSystem>().Where(p => p.name.EndsWith("AnesthesiaPoint")))
-			Play("move " + At(point, 0.7f), "wait 1.5");
-		Play("up", "wait 5");
+		Play("up", "wait 4");
+		GlobalSyringe();
 
 		foreach (Tooth tooth in Teeth(t => t.IsCaries))
 		{
 			Assert.True(Vector2.Distance(tooth.transform.position, Camera.main.transform.position) < 0.01f);
 			Assert.Equal(2f, Camera.main.orthographicSize);
 			Play("down Drill", "move " + At(tooth), "wait 2", "up", "wait 2");
-			Play("down SealProbe", "move " + At(Object.FindObjectOfType<SealMaterial>(), 0.7f), "move " + At(tooth, 0.7f), "up", "wait 2");
+			Seal(tooth);
 			Play("down CariesLight", "move " + At(tooth), "wait 1.5", "up", "wait 6");
 		}
 		Assert.True(((Vector2)Camera.main.transform.position).magnitude < 0.01f);

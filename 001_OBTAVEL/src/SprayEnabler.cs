@@ -55,10 +55,7 @@ public class SprayEnabler : BaseInstrument
 	{
 		_sprayParticle.Stop();
 
-		if (AudioControllerBase.IsSoundPlaying("Spray"))
-		{
-			AudioControllerBase.StopSound("Spray");
-		}
+		AudioControllerBase.StopSound("Spray");
 	}
 
 	/// <summary>

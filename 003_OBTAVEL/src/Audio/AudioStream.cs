@@ -48,7 +48,6 @@ namespace OBTAVEL.Audio
 		{
 			play_id++;
 			playing = true;
-			volume = handler.volume;
 			complete_action = handler.complete_action;
 			stop_action = handler.stop_action;
 			ignoreListenerPause = handler.ignore_pause;
@@ -58,7 +57,7 @@ namespace OBTAVEL.Audio
 			source.pitch = handler.pitch;
 			source.outputAudioMixerGroup = handler.mixer_group;
 			source.mute = container.IsMuted();
-			source.volume = volume * container.VolumeMultiplierForStreams();
+			SetVolume(handler.volume);
 
 			if (single)
 			{

@@ -19,9 +19,8 @@ namespace OBTAVEL.ADS
         {
             AdsSettings.Init();
             AdNetwork[] order = AdsSettings.GetProvidersList();
-            if (order != null)
-                for (int i = 0; i < order.Length; i++)
-                    providers.Add(CreateProvider(order[i]));
+            for (int i = 0; i < order.Length; i++)
+                providers.Add(CreateProvider(order[i]));
             for (int i = 0; i < providers.Count; i++)
                 for (int t = 0; t < fullscreenTypes.Length; t++)
                     Load(providers[i], fullscreenTypes[t]);

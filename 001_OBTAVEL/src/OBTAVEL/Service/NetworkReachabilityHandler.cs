@@ -28,7 +28,7 @@ namespace OBTAVEL
 		/// </summary>
 		public static string LangTextWaitNetworcConnection()
 		{
-			if(LocalizationManager.GetLanguage().ToString() == "Russian")
+			if(LocalizationManager.GetLanguage() == Languages.Language.Russian)
 				return "Нет подключения к сети. Ожидание соединения...";
 			return "No network connection. Waiting for connection...";
 		}

@@ -45,7 +45,7 @@ namespace OBTAVEL
 		/// </summary>
 		public static void ShowUpdateApplication()
 		{
-			bool russian = LocalizationManager.GetLanguage().ToString() == "Russian";
+			bool russian = LocalizationManager.GetLanguage() == Languages.Language.Russian;
 			WarningPanel panel = Show(russian ? "Доступна новая версия игры. Пожалуйста, обновите приложение."
 			                                  : "A new version of the game is available. Please update the application.", true);
 			CanvasConstructor.AddButton(panel.buttons, russian ? "Обновить" : "Update",

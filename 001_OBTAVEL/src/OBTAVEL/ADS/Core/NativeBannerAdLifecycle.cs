@@ -7,7 +7,8 @@ namespace OBTAVEL.ADS.Core
     {
         protected override void Show(bool home, AdPosition position, AdSize? size)
         {
-            ManagerGoogle.RefreshNativeBanner(position, size ?? AdSize.Native_banner_minimal_320x80);
+            if (size.HasValue)
+                ManagerGoogle.RefreshNativeBanner(position, size.Value);
             ManagerGoogle.ShowNativeBanner(home);
         }
 
