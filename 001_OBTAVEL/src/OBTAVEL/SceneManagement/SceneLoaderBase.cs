@@ -186,13 +186,11 @@ namespace OBTAVEL.SceneManagement
 		{
 			if (cover == null)
 			{
-				GameObject root = new GameObject("SceneLoader");
-				UnityEngine.Object.DontDestroyOnLoad(root);
-				root.AddComponent<Canvas>().sortingOrder = short.MaxValue;
-				GameObject cover_object = new GameObject("ScreenCover", typeof(RectTransform));
-				cover_object.transform.SetParent(root.transform, false);
-				cover = cover_object.AddComponent<Image>();
-				cover.rectTransform.sizeDelta = Vector2.zero;
+				RectTransform root;
+				Canvas canvas = CanvasConstructor.CreateCanvas("SceneLoader", RenderMode.ScreenSpaceOverlay, out root);
+				canvas.sortingOrder = short.MaxValue;
+				UnityEngine.Object.DontDestroyOnLoad(canvas.gameObject);
+				cover = new CanvasConstructor("ScreenCover", root).baseObject.AddComponent<Image>();
 			}
 			return cover;
 		}
