@@ -176,11 +176,17 @@ namespace UnityEngine.EventSystems
 				EngineLoop.SendMessageTo(mouseTarget, "OnMouseDown");
 		}
 
-		static void Move(Vector2 position)
+		/// <summary>Moves the pointer and casts it again at its new position.</summary>
+		static void UpdatePointer(Vector2 position)
 		{
 			pointer.delta = position - pointer.position;
 			pointer.position = position;
 			pointer.pointerCurrentRaycast = Raycast(position);
+		}
+
+		static void Move(Vector2 position)
+		{
+			UpdatePointer(position);
 			pointer.pointerEnter = pointer.pointerCurrentRaycast.gameObject;
 
 			if (pointer.pointerDrag != null && !pointer.dragging)
@@ -201,9 +207,7 @@ namespace UnityEngine.EventSystems
 
 		static void Release(Vector2 position)
 		{
-			pointer.delta = position - pointer.position;
-			pointer.position = position;
-			pointer.pointerCurrentRaycast = Raycast(position);
+			UpdatePointer(position);
 			GameObject hit = pointer.pointerCurrentRaycast.gameObject;
 
 			ExecuteEvents.Execute(pointer.pointerPress, pointer, ExecuteEvents.pointerUpHandler);
