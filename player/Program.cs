@@ -49,9 +49,22 @@ namespace Player
 		}
 
 		/// <summary>
-		/// Runs one command line; false once it says quit.
+		/// Runs one command line; false once it says quit. A name that is not on screen is said and the game goes on.
 		/// </summary>
 		public static bool Execute(string line)
+		{
+			try
+			{
+				return Command(line);
+			}
+			catch (ArgumentException e)
+			{
+				EngineLoop.Print(e.Message);
+				return true;
+			}
+		}
+
+		static bool Command(string line)
 		{
 			int hash = line.IndexOf('#');
 			if (hash >= 0)
@@ -73,8 +86,8 @@ namespace Player
 					EngineLoop.RunFrame(Frame);
 					break;
 				case "down":
-					held = true;
 					Input.SetMouse(Point(rest), true);
+					held = true;
 					EngineLoop.RunFrame(Frame);
 					break;
 				case "move":

@@ -182,7 +182,7 @@ public class AudioTests : EngineTest, System.IDisposable
 	}
 
 	[Fact]
-	public void AudioToggleShowsAndSavesSoundsAndVibroAndHidesMusic()
+	public void AudioToggleShowsAndSavesSoundsMusicAndVibroAndVibroReadsTheSavedStateAfterARestart()
 	{
 		StreamGroup.FX.Container().Mute(true);
 		Toggle sounds = AddToggle(AudioToggle.Toggles.Sounds);
@@ -192,15 +192,23 @@ public class AudioTests : EngineTest, System.IDisposable
 		Assert.True(sounds.isOn);
 		Assert.False(PlayerPrefs.HasKey("mutedSounds"));
 		Assert.False(vibro.isOn);
-		Assert.False(music.gameObject.activeSelf);
+		Assert.True(music.gameObject.activeSelf);
+		Assert.False(music.isOn);
 
 		sounds.isOn = false;
 		vibro.isOn = true;
+		music.isOn = true;
 		Assert.False(StreamGroup.FX.Container().IsMuted());
 		Assert.Equal(0, PlayerPrefs.GetInt("mutedSounds", -1));
-		Assert.Equal(0, PlayerPrefs.GetInt("mutedMusic", -1));
+		Assert.True(StreamGroup.MUSIC.Container().IsMuted());
+		Assert.Equal(1, PlayerPrefs.GetInt("mutedMusic", -1));
 		Assert.False(Vibration.IsEnabled());
 		Assert.Equal(0, PlayerPrefs.GetInt("vibroEnabled", -1));
+
+		// A new session starts with the state unknown: the toggle shows the saved one.
+		vibro.isOn = false;
+		typeof(Vibration).GetField("valid_state", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, -1);
+		Assert.False(AddToggle(AudioToggle.Toggles.Vibro).isOn);
 	}
 
 	[Fact]

@@ -106,6 +106,17 @@ public class BundleTests : EngineTest, IDisposable
 	}
 
 	[Fact]
+	public void WithBundlesOffALanguageTheGameLacksLeavesTheLoadedOneAndItsVoices()
+	{
+		Restart(false);
+		Localize();
+		LocalizationManager.storage.InitLanguage(Language.English);
+		Assert.Equal(Language.Russian, LocalizationManager.GetLanguage());
+		AudioControllerBase.PlayVoice("r-7");
+		Assert.Contains(printed, line => line.StartsWith("[audio] play r-7 "));
+	}
+
+	[Fact]
 	public void ServerAwayLeavesTheManifestNotFoundAndTheGameGoesOn()
 	{
 		Application.streamingAssetsPath = server + "/away";

@@ -74,6 +74,15 @@ public class SceneTests : EngineTest
 	}
 
 	[Fact]
+	public void AMistypedNameIsSaidAndTheNextCommandRuns()
+	{
+		Open(OBTAVEL.Scenes.CharSelection);
+		Play("tap Lisa", "tap Liza");
+		Assert.Contains("no active object named Lisa", printed);
+		Assert.Equal("l-2", Plays().Last());
+	}
+
+	[Fact]
 	public void IntroCalmsWhinesSitsAdvisesZoomsOnThePatientThenTheCabinetLoads()
 	{
 		MainGameController.SelectedCharacter = CharNames.Genka;

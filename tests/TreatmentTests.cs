@@ -36,6 +36,12 @@ public class TreatmentTests : CabinetTest
 		// No task stored yet: the cabinet starts at case zero.
 		Open(OBTAVEL.Scenes.DentistsCabinet);
 		Run(2);
+		// Dropped away from the mouth, the tube flies back to its tray at 8 units a second.
+		Play("down SalivaTube", "move 0 4", "up");
+		Vector3 dropped = GameObject.Find("SalivaTube").transform.position;
+		Play("wait 0.5");
+		Assert.InRange(Vector3.Distance(dropped, GameObject.Find("SalivaTube").transform.position), 3.8f, 4.2f);
+		Play("wait 1");
 		InstallTube();
 		Play("down Water", "move 0 0", "wait 5.5", "up", "wait 4");
 		Scrape();

@@ -262,7 +262,7 @@ public abstract class BaseInstrument : MonoBehaviour, IPointerUpHandler, IPointe
         _collider.enabled = false;
 
         Vector3 _globalPosition = transform.position;
-        Vector3 _localPositionToGlobal = transform.TransformVector(_startPosition);
+        Vector3 _localPositionToGlobal = transform.parent.TransformPoint(_startPosition);
 
         // Duration is distance divided by _speedOfReturn, so the travel speed stays constant
         // whatever the distance.

@@ -123,7 +123,7 @@ public class BrokenPartsPanel : BaseInstrument {
 			newPart.SetActive(true);
 			var partScript = newPart.GetComponent<MovableObject>();
 			partScript.AttachImplantToPoint(selectedAnchor.PointTransform);
-			var currentSpriteRenderer = this.GetComponent<SpriteRenderer>();
+			var currentSpriteRenderer = newPart.GetComponent<SpriteRenderer>();
 			if(brokenTooth != null) {
 				// Rotation is matched to the broken tooth so the part lines up when dragged into
 				// place.

@@ -24,10 +24,9 @@ namespace OBTAVEL
 		
 		static AndroidJavaClass native_android_class = null;
 		/// <summary>
-		/// The state starts at code_enabled, not code_unknown, so the saved preference is never
-		/// read unless the state is set to code_unknown elsewhere.
+		/// The state starts at code_unknown, so the saved preference is read on first use.
 		/// </summary>
-		static int valid_state = code_enabled;	
+		static int valid_state = code_unknown;	
 		
 		/// <summary>
 		/// Enables the vibro.
@@ -58,6 +57,8 @@ namespace OBTAVEL
 		/// <returns>The vibro is enabled.</returns>
 		public static bool IsEnabled()
 		{
+			if (valid_state == code_unknown)
+				valid_state = PlayerPrefs.GetInt(settings_enabled, code_enabled);
 			return (valid_state == code_enabled);
 		}
 

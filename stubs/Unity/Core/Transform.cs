@@ -94,11 +94,6 @@ namespace UnityEngine
 			Vector3 l = m_parent == null ? w : m_parent.InverseTransformPoint(w);
 			return InvScale(Quaternion.Inverse(m_localRotation) * (l - LP));
 		}
-		public Vector3 TransformVector(Vector3 v)
-		{
-			Vector3 r = m_localRotation * Vector3.Scale(m_localScale, v);
-			return m_parent == null ? r : m_parent.TransformVector(r);
-		}
 
 		Vector3 InvScale(Vector3 v) => new Vector3(Div(v.x, m_localScale.x), Div(v.y, m_localScale.y), Div(v.z, m_localScale.z));
 		static float Div(float a, float b) => b == 0 ? 0 : a / b;

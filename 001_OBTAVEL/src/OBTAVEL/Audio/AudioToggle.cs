@@ -24,10 +24,9 @@ namespace OBTAVEL.Audio
 		/// <summary> Initialization </summary>
 		protected override void Awake()
 		{
-			// && binds tighter than ||, so the Music toggle is always hidden, and the Vibro toggle
-			// is hidden only on platforms Vibration does not allow. base.Awake is skipped for
-			// hidden toggles.
-			if (ToggleType == Toggles.Music || ToggleType == Toggles.Vibro && 
+			// The Music and Vibro toggles are hidden on platforms Vibration does not allow.
+			// base.Awake is skipped for hidden toggles.
+			if ((ToggleType == Toggles.Music || ToggleType == Toggles.Vibro) && 
 				!Vibration.IsAllowPlatform(Application.platform))
 			{
 				gameObject.SetActive(false);

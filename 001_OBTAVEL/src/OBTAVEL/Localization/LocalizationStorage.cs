@@ -46,9 +46,11 @@ namespace OBTAVEL.Localization
 			InitLanguage(Languages.DetectLanguage(true));
 		}
 
-		/// <summary> Loads the clips of the language in place of the loaded ones. </summary>
+		/// <summary> Loads the clips of the language in place of the loaded ones; a language the game does not have changes nothing. </summary>
 		public virtual void InitLanguage(Languages.Language lang)
 		{
+			if (!Languages.IsAvailable(lang))
+				return;
 			Load(sounds_folder + lang, language_sounds);
 			SetReadyLanguage(lang);
 		}
