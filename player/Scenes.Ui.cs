@@ -25,7 +25,7 @@ namespace Player
 			fader.GetComponent<Image>().color = new Color(0f, 0f, 0f, 0.5f);
 			fader.SetActive(false);
 			var ui = Add<UIController>(canvas.gameObject);
-			RectTransform pause = Button("BtnPause", canvas, new Vector2(0f, 1f), 0, 0, ui.BtnPause);
+			RectTransform pause = Button("BtnPause", canvas, new Vector2(0f, 1f), 20, -20, ui.BtnPause);
 			pause.pivot = new Vector2(0f, 1f);
 			Add<PauseButton>(pause.gameObject).pause = true;
 			Set(ui, new

@@ -55,6 +55,15 @@ public class AdsTests : EngineTest
 			{ "T_OWN_BANNER_ID", "demo" }
 		}, result);
 		Assert.Contains("AdsSettings: no settings found for param T_MISSING_ID", printed);
+
+		// A setting read from its string lands in the variable; one that does not parse leaves it.
+		float rate = 1f;
+		bool enabled = false;
+		int count = 3;
+		rate.ReadFromString("2");
+		enabled.ReadFromString("True");
+		count.ReadFromString("x");
+		Assert.Equal((2f, true, 3), (rate, enabled, count));
 	}
 
 	[Fact]

@@ -71,7 +71,11 @@ public class AudioTests : EngineTest, System.IDisposable
 	public void QueuePlaysWaitsPlaysCompletesOnceAndLoopsRepeatIt()
 	{
 		int completed = 0;
+		// The pause keeps its dot on a device that writes decimals with a comma.
+		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
 		AudioControllerBase.Play("r-1", "||0.5", "r-2").OnComplete(() => completed++).Start();
+		System.Globalization.CultureInfo.CurrentCulture = culture;
 
 		Run(0.8f);
 		Assert.Equal("[audio] stop r-1", printed.Last());
@@ -132,6 +136,13 @@ public class AudioTests : EngineTest, System.IDisposable
 		Run(0.7f);
 		Assert.Equal(0f, StreamGroup.MUSIC.Container().Volume);
 		Assert.Equal(0f, Source("You And I").volume);
+
+		// A volume set at once ends the fade still running.
+		StreamGroup.MUSIC.Container().SetVolume(1f, 1f);
+		Run(0.3f);
+		StreamGroup.MUSIC.Container().Volume = 0.2f;
+		Run(1f);
+		Assert.Equal(0.2f, StreamGroup.MUSIC.Container().Volume);
 	}
 
 	[Fact]

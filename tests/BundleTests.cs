@@ -150,6 +150,58 @@ public class BundleTests : EngineTest, IDisposable
 		var versions = new List<Hash128>();
 		Caching.GetCachedVersions("Android", versions);
 		Assert.Equal(new[] { new Hash128(0, 0, 0, 2) }, versions);
+
+		// Version 1 in its second cache slot is another manifest than version 2 in its first.
+		PlayerPrefs.SetInt("MainManifestCacheVersion", 1);
+		OBTAVELSettings.settings.global_assets_version = 1;
+		MainManifest.Unload();
+		MainManifest.GetManifest(manifest => Assert.NotNull(manifest));
+		Run(0.2f);
+		PlayerPrefs.SetInt("MainManifestCacheVersion", 0);
+		OBTAVELSettings.settings.global_assets_version = 2;
+		MainManifest.Unload();
+		MainManifest.GetManifest(manifest => Assert.NotNull(manifest));
+		Run(0.2f);
+		Assert.Equal(4, printed.Count(line => line == "[analytics] ResourcesLoad: Download Started: AssetBundle"));
+	}
+
+	[Fact]
+	public void AFailedLanguageSwitchKeepsTheLoadedOneAndAFreedLanguageLoadsAgain()
+	{
+		Application.streamingAssetsPath = Stubs.BundleServer.Make(Directory.CreateTempSubdirectory("bundles").FullName, "v1", "Android", "Russian", "English");
+		File.Delete(new Uri(Application.streamingAssetsPath).LocalPath + "/v1/Android/English.locale");
+		Application.systemLanguage = SystemLanguage.Russian;
+		Restart(true);
+		Localize();
+		Run(0.2f);
+		Switch();
+
+		// Its file is missing: the load and its three retries fail.
+		LocalizationManager.storage.InitLanguage(Language.English);
+		Run(20f);
+		Assert.Equal(Language.Russian, LocalizationManager.GetLanguage());
+		Assert.True(LocalizationManager.storage.IsLanguageReady());
+
+		((LocalizationBundles)LocalizationManager.storage).LanguageBundleFreeMemory();
+		LocalizationManager.storage.InitLanguage(Language.Russian);
+		Switch();
+		Assert.True(LocalizationManager.storage.IsLanguageReady());
+	}
+
+	[Fact]
+	public void ABundleInASubfolderIsNotLoadedAgainWhileInMemory()
+	{
+		string dir = new Uri(server).LocalPath + "/v1/Android/";
+		Directory.CreateDirectory(dir + "sub");
+		File.Copy(dir + "nonlanguage.locale", dir + "sub/nonlanguage.locale", true);
+		Restart(true);
+		var loads = new List<AssetBundle>();
+		var bundle = new ManagedBundle(new PathInfo("", "sub/nonlanguage.locale")).OnEachLoad(loads.Add);
+		bundle.LoadAsync();
+		Run(0.2f);
+		bundle.LoadAsync();
+		Run(0.2f);
+		Assert.Single(loads);
 	}
 
 	[Fact]

@@ -49,6 +49,21 @@ public class InstrumentTests : CabinetTest
 	}
 
 	[Fact]
+	public void ATapPutsTheToolBackAsItLayAndAStoppedPulseLeavesItsHelperAtItsSize()
+	{
+		Open(OBTAVEL.Scenes.DentistsCabinet);
+		Run(2);
+		var tube = Object.FindObjectOfType<SalivaTube>();
+		Vector3 size = tube._instrumentHelper.transform.localScale;
+		// Its helper pulses from 2.5 s.
+		Run(0.8f);
+		Play("down SalivaTube", "up");
+		Assert.Equal(size, tube._instrumentHelper.transform.localScale);
+		Assert.True(tube.transform.Find("Shadow").gameObject.activeSelf);
+		Assert.Equal("Instruments", tube.GetComponent<SpriteRenderer>().sortingLayerName);
+	}
+
+	[Fact]
 	public void MagnifierKillsEachShownBacteriumWithLightningAndTheSprayCleansTheCloudsItRaised()
 	{
 		Case(3);

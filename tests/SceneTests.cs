@@ -125,6 +125,7 @@ public class SceneTests : EngineTest
 		Assert.False(AudioListener.pause);
 		Assert.Null(GameObject.Find("Fader"));
 		Assert.Equal(new Vector2(470f, 0f), resume.anchoredPosition);
+		Assert.Equal(new Vector2(20f, -20f), Get<RectTransform>("BtnPause").anchoredPosition);
 
 		Play("click BtnPause", "click BtnMainMenu");
 		Assert.Equal(1f, Time.timeScale);

@@ -53,6 +53,8 @@ public class TreatmentTests : CabinetTest
 		Assert.Equal(7.89f, GameObject.Find("TubeRemoverTray").transform.position.x, 2);
 
 		RemoveTubeAndChooseBraces();
+		// The tray helper's pulse, stopped when the tube is taken, leaves it at its own size.
+		Assert.Equal(Vector3.one, Object.FindObjectOfType<SalivaTubeRemover>().transform.Find("TubeHelper").localScale);
 		Assert.NotNull(GameObject.Find("Braces3"));
 		Assert.NotNull(GameObject.Find("FinishButton"));
 		Play("click FinishButton", "wait 2");
@@ -104,6 +106,79 @@ public class TreatmentTests : CabinetTest
 		Assert.True(Object.FindObjectOfType<UIController>().PauseButton.gameObject.activeSelf);
 		Play("tap BtnNext", "wait 5");
 		Assert.Equal(new[] { "DentistsCabinetPatients", "DentistsCabinetFinish", "CharSelection" }, printed.Where(l => l.StartsWith("[scene] loaded")).Skip(1).Select(l => l.Split(' ')[2]));
+	}
+
+	[Fact]
+	public void APartialUpdateLeavesTheMouthUnfinishedAndRemovedCariesStopsItsHelper()
+	{
+		Open(OBTAVEL.Scenes.DentistsCabinet);
+		Run(2);
+		// Case zero has no black teeth, but its other problems are still there.
+		var mouth = Object.FindObjectOfType<MouthConroller>();
+		mouth.UpdateMouthStatistics(MouthStatisticType.BlackTeeth);
+		Assert.False(mouth.CurrentMouthStatistics.AreAllDiseasesCaried);
+
+		Tooth tooth = Teeth(t => t.IsYellow)[0];
+		var helper = tooth.transform.Find("Helper").GetComponent<ParticleSystem>();
+		tooth.ShowHelper(HelperType.Caries);
+		Run(1);
+		tooth.RemoveCaries(false);
+		Run(3);
+		Assert.False(helper.isPlaying);
+
+		// Whitened with nobody listening, the tooth still turns white.
+		tooth.OnToothModified = null;
+		for (int frame = 0; frame < 300 && tooth.IsYellow; frame++)
+		{
+			tooth.CleanTooth();
+			Run(1f / 30f);
+		}
+		Assert.False(tooth.IsYellow);
+	}
+
+	[Fact]
+	public void EachPanelSlotGetsItsOwnImplantAndAnAnchorTypeRunsOut()
+	{
+		PlayerPrefs.SetInt("Task", 6);
+		Open(OBTAVEL.Scenes.DentistsCabinet);
+		Run(2);
+		var panel = Object.FindObjectOfType<ImplantsPanel>();
+		List<Tooth> black = Teeth(t => t.IsBlack).ToList();
+		for (int fill = 0; fill < 20; fill++)
+		{
+			panel.PanelPoints.ForEach(p => p.IsEmployed = false);
+			panel.FillPanel(black);
+			Assert.All(panel.PanelPoints, p => Assert.True(p.IsEmployed));
+		}
+
+		var alignment = Object.FindObjectOfType<AlignmentController>();
+		var taken = new List<AlignmentPoint>();
+		AlignmentPoint anchor;
+		while ((anchor = alignment.GetAlingmentAnchor(AlignmentType.Vertical)) != null)
+			taken.Add(anchor);
+		Assert.All(taken, a => Assert.True(a.IsEmployed));
+	}
+
+	[Fact]
+	public void StoppedSpeechSaysNoMoreAndAHideTapBeforeThePulseKeepsTheButtonStill()
+	{
+		BufferManager.SetVar(BufferManagerVars.Deseases, new Dictionary<Disease, int> { { Disease.Scurf, 2 } });
+		BufferManager.SetVar(BufferManagerVars.Cabitet, "Final");
+		Open(OBTAVEL.Scenes.DentistsCabinetPatients);
+		var hippy = Object.FindObjectOfType<HippySpeaker>();
+		var phrase = new SpeechPhrase("r-9", 0.5f);
+		hippy.Speak(new List<SpeechPhrase> { phrase });
+		Run(0.2f);
+		hippy.StopSpeaking();
+		Run(1.3f);
+		Assert.False(phrase.IsPhraseSpeaked);
+		Assert.DoesNotContain(printed, l => l.StartsWith("[audio] play r-9 "));
+
+		// The price lands at 2 s; its hide button would start pulsing a second later.
+		Run(1);
+		Play("tap BtnHidePrice");
+		Run(1.25f);
+		Assert.Equal(Vector3.one, GameObject.Find("BtnHidePrice").transform.localScale);
 	}
 
 	[Fact]

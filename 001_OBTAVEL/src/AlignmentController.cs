@@ -103,14 +103,15 @@ public class AlignmentController : MonoBehaviour
 
 	/// <summary>
 	/// Returns the first free anchor of that type in list order and marks it taken. It stays taken
-	/// until a caller sets IsEmployed back to false.
+	/// until a caller sets IsEmployed back to false. Null when no anchor of that type is free.
 	/// </summary>
 	public AlignmentPoint GetAlingmentAnchor(AlignmentType orientationOfAnchor)
 	{
 		var anchorPoint = _alignmentAnchores.FirstOrDefault(
 			anchor => anchor.AlingnmentOrientation == orientationOfAnchor && !anchor.IsEmployed);
 
-		anchorPoint.IsEmployed = true;
+		if (anchorPoint != null)
+			anchorPoint.IsEmployed = true;
 		return anchorPoint;
 	}
 }

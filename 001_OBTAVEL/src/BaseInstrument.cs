@@ -251,9 +251,17 @@ public abstract class BaseInstrument : MonoBehaviour, IPointerUpHandler, IPointe
         TreatmentState = TreatmentState.AtStart;
 
         // Repeated calls are harmless, but when the tool is already travelling or resting,
-        // onReturnToTray is not invoked.
+        // onReturnToTray is not invoked. A tool let go on its tray gets its shadow and layer back.
         if (_onRoadToTray || _isOnTray)
+        {
+            if (_isOnTray)
+            {
+                if (_shadow != null)
+                    _shadow.SetActive(true);
+                ChangeChildrensSpriteSettings(0, "Instruments");
+            }
             return;
+        }
 
         OnStartReturnToTray();
 

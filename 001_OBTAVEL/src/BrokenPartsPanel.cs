@@ -89,13 +89,14 @@ public class BrokenPartsPanel : BaseInstrument {
 			} else {
 				// Random load parts
 				var correctIndexes = indexesToFill.Select(idx => idx.ToothIndex).ToList();
-				// Decoys exclude every correct index, so a decoy is never taken for a correct
-				// part. At least one such template must exist, or the index access below throws.
-				var avaliableParts = _avaliableParts.Where(part => !correctIndexes.Contains(part.PartIndex)).ToList();
+				// Decoys exclude every correct index and every part already on the panel, so a
+				// decoy is never taken for a correct part and each slot gets its own decoy while
+				// any is left.
+				var avaliableParts = _avaliableParts.Where(part => !correctIndexes.Contains(part.PartIndex) && !_activatedParts.Any(p => p.PartIndex == part.PartIndex)).ToList();
+				if (avaliableParts.Count == 0)
+					continue;
 
 				int randomIndex = UnityEngine.Random.Range(0, avaliableParts.Count);
-				// A decoy drawn twice is skipped by ActivatePartOnPanel. For example, 5 points
-				// with 2 broken teeth can end up showing only 4 parts.
 				ActivatePartOnPanel(avaliableParts[randomIndex].PartIndex);
 			}
 		}

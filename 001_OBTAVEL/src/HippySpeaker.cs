@@ -48,7 +48,8 @@ public class HippySpeaker : MonoBehaviour
         while (!phrasesToSpeak.TrueForAll(phrase => phrase.IsPhraseSpeaked))
         {
             SpeechPhrase phrase = phrasesToSpeak[phraseIndex];
-            yield return StartCoroutine(SpeakPhrase(phrase));
+            // Run nested, so that StopSpeaking stops the phrase as well.
+            yield return SpeakPhrase(phrase);
             phraseIndex++;
         }
 

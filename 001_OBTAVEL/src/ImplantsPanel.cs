@@ -144,10 +144,12 @@ public class ImplantsPanel : BaseInstrument
 			else
 			{
 				List<int> _correctIndexes = new List<int>(indexesToFill.Select(idx => idx.ToothIndex));
-				List<ImplantMovable> _remainAvaliableImplants = new List<ImplantMovable>(_avaliableImplants.Where(implant => !_correctIndexes.Contains(implant.ImplantIndex)));
+				List<ImplantMovable> _remainAvaliableImplants = new List<ImplantMovable>(_avaliableImplants.Where(implant => !_correctIndexes.Contains(implant.ImplantIndex) && !_activatedImplants.Contains(implant)));
 				
-				// A decoy already on the panel is skipped by ActivateImplantOnPanel, so a repeated
-				// pick leaves that slot empty.
+				// Decoys already on the panel are not drawn again, so each slot gets its own decoy
+				// while any is left.
+				if (_remainAvaliableImplants.Count == 0)
+					continue;
 				int _implantToSpawnIndex = UnityEngine.Random.Range(0, _remainAvaliableImplants.Count);
 				ActivateImplantOnPanel(_remainAvaliableImplants[_implantToSpawnIndex].ImplantIndex, false);
 			}

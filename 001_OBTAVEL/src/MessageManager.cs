@@ -10,6 +10,7 @@ public class MessageManager : MonoBehaviour
     /// Set by whichever MessageManager runs Awake last; null until one has.
     /// </summary>
     public static MessageManager Instance;
+    private Tween _hideCall;
     void Awake()
     {
         Instance = this;
@@ -20,8 +21,11 @@ public class MessageManager : MonoBehaviour
         MessageText.enabled = true;
         MessageText.text = text;
 
-        // Only the enabled flag is reset afterwards; the text stays.
-        DOVirtual.DelayedCall(time, () =>
+        // Only the enabled flag is reset afterwards; the text stays. A newer message cancels the
+        // earlier one's hide.
+        if (_hideCall != null)
+            _hideCall.Kill();
+        _hideCall = DOVirtual.DelayedCall(time, () =>
         {
             MessageText.enabled = false;
         });

@@ -52,6 +52,7 @@ public class MouthConroller : MonoBehaviour
     /// </summary>
     bool _isNeedWater;
     bool _isSalviaInMouth;
+    Coroutine _anesthesiaHelpCoroutine;
     bool _areBracketsInstalled;
     
     
@@ -467,9 +468,8 @@ public class MouthConroller : MonoBehaviour
     public void UpdateMouthStatistics(MouthStatisticType statisticsType)
     {
         int teethCount = _teeth.Count;
-        // The completion flag here covers only the category being rechecked, and it overwrites the
-        // stored flag. After a Water update with a full indicator, for example, it reads true even
-        // while teeth still need work. Only Full recomputes the whole mouth.
+        // The completion flag here covers only the category being rechecked; the stored flag is
+        // true only while the whole mouth is done as well. Only Full recomputes every list.
         bool isTreatuarCompleated = true;
 
         switch (statisticsType)
@@ -678,7 +678,7 @@ public class MouthConroller : MonoBehaviour
                 break;
         }
 
-        CurrentMouthStatistics.SetAllDiseasesCaried(isTreatuarCompleated);
+        CurrentMouthStatistics.SetAllDiseasesCaried(isTreatuarCompleated && CheckGlobalMouthStatistics().AreAllDiseasesCaried);
         if (OnMouthStatisticUpdate != null) OnMouthStatisticUpdate(CurrentMouthStatistics);
     }
 
@@ -759,8 +759,9 @@ public class MouthConroller : MonoBehaviour
 
     void ShowGlobalAnesthesiaHelper()
     {
-        StopCoroutine(GlobalAnesthesiaHelpCoroutine());
-        StartCoroutine(GlobalAnesthesiaHelpCoroutine());
+        if (_anesthesiaHelpCoroutine != null)
+            StopCoroutine(_anesthesiaHelpCoroutine);
+        _anesthesiaHelpCoroutine = StartCoroutine(GlobalAnesthesiaHelpCoroutine());
     }
 
     #endregion

@@ -53,6 +53,8 @@ public class MovableObject : MonoBehaviour, IPointerUpHandler, IPointerDownHandl
 
     public void OnPointerDown(PointerEventData eventData)
     {
+        // A press during the return tween is ignored, as its release is.
+        if (!canMove) return;
         _startScale = transform.localScale;
         OnRoad = false;
         shadow.SetActive(false);

@@ -28,11 +28,12 @@ public class NonCanvasButton : MonoBehaviour, IPointerClickHandler
     /// </summary>
     public void Scaling()
     {
+        // Targeted at the transform, so a click's DOKill also cancels a pulse not yet started.
         DOVirtual.DelayedCall(1f, () =>
         {
             transform.localScale = StartScale;
             transform.DOScale(MovingScale, 0.5f).SetLoops(-1, LoopType.Yoyo);
-        });
+        }).SetTarget(transform);
        
     }
 }

@@ -25,6 +25,7 @@ public class SalivaTube : BaseInstrument
     public GameObject _instrumentHelper;
     public float _targetHelperScale;
     private Vector3 _startIndicatorScale;
+    private Vector3 _startHelperScale;
 
     public SpriteRenderer IndicatorPart1;
     private Tween _indicatorTween;
@@ -49,6 +50,7 @@ public class SalivaTube : BaseInstrument
     {
         _touchOffset = -0.7f;
         _startIndicatorScale = IndicatorPart1.transform.localScale;
+        _startHelperScale = _instrumentHelper.transform.localScale;
     }
     
     protected override void OnDragBegin()
@@ -150,6 +152,9 @@ public class SalivaTube : BaseInstrument
             }
         }
 
+        // A drag within the first second also ends the wait before the helpers show.
+        if (_injectionHelperCoroutine != null)
+            StopCoroutine(_injectionHelperCoroutine);
         StopInjectionHelper();
     }
 
@@ -206,6 +211,8 @@ public class SalivaTube : BaseInstrument
     {
         _instrumentHelper.transform.DOKill();
         _instrumentHelper.SetActive(false);
+        // The endless pulse is stopped, not finished, so its scale is put back here.
+        _instrumentHelper.transform.localScale = _startHelperScale;
     }
 
     public void EdjectionHelperShowing()

@@ -17,6 +17,7 @@ public class SalivaTubeRemover : BaseInstrument
     protected override void Initialization()
     {
         _isInstrumentDragable = false;
+        _startIndicatorScale = _tubeOnTrayHelper.transform.localScale;
         // When the tube kills its helper, this pulse stops as well. This is subscribed once, here.
         _salivaTube.OnHelperKilled += StopEdjectionHelper;
     }
@@ -53,6 +54,8 @@ public class SalivaTubeRemover : BaseInstrument
     {
         _tubeOnTrayHelper.transform.DOKill();
         _tubeOnTrayHelper.gameObject.SetActive(false);
+        // The endless pulse is stopped, not finished, so its scale is put back here.
+        _tubeOnTrayHelper.transform.localScale = _startIndicatorScale;
     }
 
     public override bool IsInstrumentNecessary(MouthStatistic statisticsToCheck, InstrumentsGroupType instrumetnGroupType)

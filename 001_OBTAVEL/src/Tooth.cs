@@ -162,8 +162,9 @@ public class Tooth : MonoBehaviour
 
     public void RemoveCaries (bool withTween, float duration = 1f)
     {
-        // Stops the helper coroutine before treatment, so the hint does not reposition the
+        // Stops the helper and its coroutine before treatment, so the hint does not reposition the
         // particle afterwards.
+        _helperParticle.Stop ();
         if (_helperCoroutine != null)
             StopCoroutine (_helperCoroutine);
 
@@ -385,7 +386,8 @@ public class Tooth : MonoBehaviour
                 IsYellow = false;
                 _spriteRenderer.color = _whiteColor;
                 OBTAVEL.AudioController.PlaySound ("TreatmentEnd");
-                OnToothModified (MouthStatisticType.YellowTeeth);
+                if (OnToothModified != null)
+                    OnToothModified (MouthStatisticType.YellowTeeth);
             }
         }
             

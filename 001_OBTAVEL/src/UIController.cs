@@ -28,6 +28,9 @@ public class UIController : MonoBehaviour {
 
     void Awake ()
     {
+        // The pause button's resting spot, where BtnResume slides it back to.
+        SettingsPos = PauseButton.anchoredPosition;
+
         if (SkipButton != null)
         {
             // Captured before any tween moves the button, so BtnResume can slide it back to this

@@ -279,8 +279,9 @@ namespace OBTAVEL.AssetBundles
 
         protected void OnLoadDoneReturn (AssetBundle assetBundle)
         {
-            // With no subscriber the bundle stays loaded with no owner to unload it.
-            if (this.OnLoadDone == null) Debug.LogError("LoadAssetBundle: Download '" + assetBundle.name + "' has no receiver for OnComplete callback. Is left in memory permanently. It is strongly recommended to manage the downloaded AssetBundles for free resources.");
+            // With no subscriber the bundle stays loaded with no owner to unload it; a failed load
+            // (null) leaves nothing behind.
+            if (this.OnLoadDone == null) { if (assetBundle != null) Debug.LogError("LoadAssetBundle: Download '" + assetBundle.name + "' has no receiver for OnComplete callback. Is left in memory permanently. It is strongly recommended to manage the downloaded AssetBundles for free resources."); }
             else OnLoadDone(assetBundle);
             return;
         }

@@ -115,7 +115,8 @@ namespace OBTAVEL.AssetBundles
                 if(Debug.isDebugBuild) Debug.LogWarning("LocalizationManager: InitLanguage failure - AssetBundle is null!");
                 Languages.Language myLanguage = Languages.GetMainLanguage();
                 // A null bundle on first load retries with the main language. If the main language
-                // itself failed, it is marked ready anyway so startup is not blocked.
+                // itself failed, it is marked ready anyway so startup is not blocked. Later on the
+                // target goes back to the language already loaded.
                 if(loaded_lang == Languages.Language.None)
                 {
                     if(target_lang == myLanguage)
@@ -127,6 +128,12 @@ namespace OBTAVEL.AssetBundles
                     target_lang = Languages.Language.None;
                     InitLanguage(myLanguage);
                 }
+                else
+                {
+                    target_lang = loaded_lang;
+                    if (OnTargetChanged != null)
+                        OnTargetChanged(target_lang);
+                }
             }
         }
 
@@ -135,6 +142,8 @@ namespace OBTAVEL.AssetBundles
             language_sounds.Clear();
             BundlesManager.GetBundle(BundlesManager.localizedBundle).Unload(true);
             loaded_lang = Languages.Language.None;
+            // Nothing is loaded now, so asking for the same language again loads it anew.
+            target_lang = Languages.Language.None;
         }
 
         [System.Obsolete("Deprecated! Use BundlesManager.GetBundle(0).path.Path(language) instead")]

@@ -174,9 +174,9 @@ namespace OBTAVEL.AssetBundles
 		{
 			manifest_state = State.Empty;
 			loader = new LoadManifestBundle();
-			// Version equals global version times (offset + 1); with version 3 and offset 2 it is
-			// 9, so each offset gives a distinct cache key.
-			loader.OnComplete(BufferManifest).OnComplete(result_call).SetVersion(OBTAVELSettings.settings.global_assets_version * (versionOffset + 1)).LoadOnZeroScene();
+			// The cache key holds the offset and the global version apart, so each pair gives a
+			// distinct key.
+			loader.OnComplete(BufferManifest).OnComplete(result_call).SetHash(new Hash128(0, 0, versionOffset, OBTAVELSettings.settings.global_assets_version)).LoadOnZeroScene();
 		}
 	}
 }

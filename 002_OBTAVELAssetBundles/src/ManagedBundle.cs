@@ -51,9 +51,9 @@ namespace OBTAVEL.AssetBundles
 					else
 					{
 						int ind = result.LastIndexOf('/');
-						// Keeps the slash, because Remove(0, ind) drops only the text before it.
+						// The file name alone, as the loader's identifier gives it.
 						if (ind >= 0)
-							return result.Remove(0, ind);
+							return result.Remove(0, ind + 1);
 					}
 				}
 				else

@@ -253,6 +253,13 @@ namespace DG.Tweening
 
 	public static class TweenSettingsExtensions
 	{
+		/// <summary>The object whose DOKill also kills this tween.</summary>
+		public static T SetTarget<T>(this T t, object target) where T : Tween
+		{
+			t.target = target;
+			return t;
+		}
+
 		public static T SetEase<T>(this T t, Ease ease) where T : Tween
 		{
 			t.ease = ease;

@@ -140,11 +140,12 @@ namespace OBTAVEL.Audio
 			for (int i = 0; i < sound.Length; i++)
 			{
 				// An entry such as "||0.5" adds a 0.5 s pause before the next clip. Pauses in a
-				// row add up, and an entry that does not parse is ignored.
+				// row add up, and an entry that does not parse is ignored. The dot is the decimal
+				// separator on every device.
 				if (sound[i].StartsWith(PAUSE))
 				{
 					float out_value;
-					if (float.TryParse(sound[i].Substring(2), out out_value))
+					if (float.TryParse(sound[i].Substring(2), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out out_value))
 						interval += out_value;
 				}
 				else

@@ -233,6 +233,8 @@ namespace OBTAVEL.Audio {
     }
 
     public void SetVolume(float volume, bool save_settings = false) {
+      // A running fade would keep overwriting the volume set here.
+      OBTAVEL.CoroutineHandler.Stop(fadeVolumeAction);
       if (save_settings) {
         PlayerPrefs.SetFloat(settings_volume_pref + stream_type_name, volume);
         OBTAVEL.NextFrameCall.SavePrefs();

@@ -189,20 +189,20 @@ namespace OBTAVEL.ADS
             NextFrameCall.SavePrefs();
         }
 
-        public static void ReadFromString(this float target, string val)
+        public static void ReadFromString(ref this float target, string val)
         {
             float n;
             if (float.TryParse(val, out n)) target = n;
         }
 
-        public static void ReadFromString(this bool target, string val)
+        public static void ReadFromString(ref this bool target, string val)
         {
             bool n;
             // A value that does not parse leaves target untouched.
             if (!string.IsNullOrEmpty(val) && bool.TryParse(val, out n)) target = n;
         }
 
-        public static void ReadFromString(this int target, string val)
+        public static void ReadFromString(ref this int target, string val)
         {
             int n;
             if (!string.IsNullOrEmpty(val) && int.TryParse(val, out n)) target = n;
