@@ -13,7 +13,7 @@ namespace OBTAVEL.SceneManagement
 	public static class SceneLoaderBase
 	{
 		/// <summary> Scene the game starts with (build index 0) </summary>
-		public static string first_scene = ((Scenes)0).ToString();
+		public static string first_scene = Scenes.Home.ToString();
 
 		/// <summary> Fires when the screen is covered, before loading starts </summary>
 		public static event Action OnScreenObscured;
