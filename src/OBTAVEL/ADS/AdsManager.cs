@@ -7,7 +7,7 @@ namespace OBTAVEL.ADS
 {
     /// <summary>
     /// The ad providers in the settings' order, the loading of their full-screen ads and the ads' log.
-    /// Set up on first use; the full-screen ads start loading then. In OBTAVEL.ADS, where AdsSettings calls it.
+    /// Set up on first use; the full-screen ads start loading then.
     /// </summary>
     public static class AdsManager
     {
