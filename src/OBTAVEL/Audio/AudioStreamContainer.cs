@@ -287,7 +287,7 @@ namespace OBTAVEL.Audio {
       // Each 0.2 second tick moves by the full distance divided by the duration times 0.2; for
       // example going from 1 to 0 over 2 seconds moves 0.1 per tick, about 10 ticks.
       var step = (1f / duration) * Mathf.Abs(volume - target);
-      var delta = step * ((1f / 1) * 0.2f);
+      var delta = step * 0.2f;
 
       // The loop ends because MoveTowards lands exactly on the target.
       while (volume != target) {
