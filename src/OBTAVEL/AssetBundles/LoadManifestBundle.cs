@@ -45,7 +45,7 @@ namespace OBTAVEL.AssetBundles
         {
             // The main manifest sits under the prefix of the localized bundle, in the platform
             // folder, with no language part.
-            string subfolder_bundle_path = BundlesManager.GetBundle(0).path.prefix;
+            string subfolder_bundle_path = BundlesManager.GetBundle(BundlesManager.localizedBundle).path.prefix;
             string platform = PathInfo.GetPlatformFolderName();
 
             return new PathInfo(subfolder_bundle_path, platform).Path(Languages.Language.None);

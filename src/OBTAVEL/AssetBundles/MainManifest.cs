@@ -125,7 +125,7 @@ namespace OBTAVEL.AssetBundles
 			if (manifest)
 			{
 				string[] bundles = manifest.GetAllAssetBundles();
-				string part_not_loc_name = BundlesManager.GetBundle(0).path.postfix;
+				string part_not_loc_name = BundlesManager.GetBundle(BundlesManager.localizedBundle).path.postfix;
 				// Starts from the configured languages, so the result is never smaller than the
 				// current list.
 				List<Language> result = new List<Language>(OBTAVELSettings.settings.available_languages);
