@@ -65,7 +65,7 @@ namespace OBTAVEL.AssetBundles
 					if (UnityEngine.Application.internetReachability != NetworkReachability.NotReachable)
 					{
 						//Сеть доступна, мы первый раз тут или пора проверить.
-						if (force_up_version || (byte)manifest_state == 0)
+						if (force_up_version || manifest_state == State.Empty)
 						{
 							// A delay of zero or less means the version is bumped on every first
 							// load.
