@@ -7,14 +7,14 @@ public class Home_Scene_Controller : MonoBehaviour {
 	public GameObject[] family_array;
 	private SkeletonAnimation _animation;
 	private string[] _anim_array;
-	private bool _flag;
-	private int _k;
+	private bool _isRunning;
+	private int _memberIndex;
 
 	void Start () {
 
 		_anim_array = new string[2];
-		_k = 0;
-		_flag = true;
+		_memberIndex = 0;
+		_isRunning = true;
 
 			StartCoroutine (Procces());
 	}
@@ -25,20 +25,20 @@ public class Home_Scene_Controller : MonoBehaviour {
 	/// animation.
 	/// </summary>
 	private IEnumerator Procces () {
-		while (_flag) {
+		while (_isRunning) {
 				
-			_anim_array = family_array[_k].GetComponent<AnimationPlayerController>().SetAnimationName();
-			_animation = family_array[_k].GetComponent<SkeletonAnimation>();
+			_anim_array = family_array[_memberIndex].GetComponent<AnimationPlayerController>().SetAnimationName();
+			_animation = family_array[_memberIndex].GetComponent<SkeletonAnimation>();
 			_animation.AnimationName = _anim_array[0];
 			yield return new WaitForSeconds(3);
 			
 			_animation.AnimationName = _anim_array[1];
 
-			_k ++;
-			if (_k == 6) {
+			_memberIndex ++;
+			if (_memberIndex == 6) {
 			
 				StopCoroutine(Procces());
-				_flag = false;
+				_isRunning = false;
 			}
 		}
 	}
