@@ -94,9 +94,7 @@ public class MouthConroller : MonoBehaviour
     /// </summary>
     public Tooth GetTeethToImplant()
     {
-        Tooth tooth = _teeth.FirstOrDefault(t => t.IsNeedToImplant);
-
-        return tooth;
+        return _teeth.FirstOrDefault(t => t.IsNeedToImplant);
     }
 
 
