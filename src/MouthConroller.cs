@@ -211,8 +211,8 @@ public class MouthConroller : MonoBehaviour
                 // never picked twice. countToSpawn must not exceed the eligible teeth: once the
                 // pool is empty, Random.Range(0, 0) returns 0 and indexing the empty list throws.
                 List<Tooth> rezerveTeeth = _teeth.Where(t => !t.IsBadGum && !t.IsBlack && !t.IsBroken && !t.IsCaries).ToList();
-                Tooth ct = rezerveTeeth[Random.Range(0, rezerveTeeth.Count)];
-                ct.SetCaries();
+                Tooth tooth = rezerveTeeth[Random.Range(0, rezerveTeeth.Count)];
+                tooth.SetCaries();
             }
         }
     }
@@ -227,8 +227,8 @@ public class MouthConroller : MonoBehaviour
                 // carries. Asking for more than the tooth count empties the pool and the index
                 // throws.
                 List<Tooth> rezerveTeeth = _teeth.Where(t => !t.IsBlack).ToList();
-                Tooth ct = rezerveTeeth[Random.Range(0, rezerveTeeth.Count)];
-                ct.SetBlack();
+                Tooth tooth = rezerveTeeth[Random.Range(0, rezerveTeeth.Count)];
+                tooth.SetBlack();
             }
         }
     }
@@ -242,8 +242,8 @@ public class MouthConroller : MonoBehaviour
                 // Rebuilt each pass like the caries pool; black teeth are skipped, so
                 // SpawnBlackTeeth must run first for the two to stay apart.
                 List<Tooth> rezerveTeeth = _teeth.Where(t => !t.IsBadGum && !t.IsBlack && !t.IsBroken).ToList();
-                Tooth ct = rezerveTeeth[Random.Range(0, rezerveTeeth.Count)];
-                ct.SetBroken();
+                Tooth tooth = rezerveTeeth[Random.Range(0, rezerveTeeth.Count)];
+                tooth.SetBroken();
             }
         }
     }
