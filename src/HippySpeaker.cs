@@ -29,7 +29,7 @@ public class HippySpeaker : MonoBehaviour
 
         _animator.Play("TalkOnly", 1);
         // The voice length returned by PlayVoice becomes the talking time on animator layer 1.
-        yield return new WaitForSeconds((float)OBTAVEL.Audio.AudioControllerBase.PlayVoice(phraseToSpeak.SpeechName, 1f, false));
+        yield return new WaitForSeconds(OBTAVEL.Audio.AudioControllerBase.PlayVoice(phraseToSpeak.SpeechName, 1f, false));
 
         _animator.Play("MouthClosed", 1);
         phraseToSpeak.IsPhraseSpeaked = true;
