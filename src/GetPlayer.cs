@@ -14,14 +14,14 @@ public class GetPlayer : MonoBehaviour {
         // or the loop never ends.
         for (int i = 0; i < 3; i++)
         {
-            GameObject rand = allPatients[Random.Range(0, allPatients.Length)].gameObject;
-            if (rand.activeInHierarchy == true)
+            GameObject patient = allPatients[Random.Range(0, allPatients.Length)].gameObject;
+            if (patient.activeInHierarchy == true)
             {
                 i--;
             }
             else
             {
-                rand.SetActive(true);
+                patient.SetActive(true);
             }
         }
 
