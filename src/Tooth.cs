@@ -424,7 +424,7 @@ public class Tooth : MonoBehaviour
             _spriteRenderer.sortingLayerName = "Default";
 
             // Возвращаем зубу белый цвет
-            _spriteRenderer.color = new Color32 (225, 225, 225, 255);
+            _spriteRenderer.color = _whiteColor;
         });
     }
     #endregion
