@@ -498,24 +498,24 @@ public class Tooth : MonoBehaviour
     {
         // The module struct writes through to the particle system. MinMaxCurve keeps the curve
         // shape and scales it by 1 or 3.
-        var _particleMain = _helperParticle.sizeOverLifetime;
+        var _sizeOverLifetime = _helperParticle.sizeOverLifetime;
         var _particleCurve = _helperParticle.sizeOverLifetime.size.curve;
         switch (helperType)
         {
         case HelperType.Caries:
-            _particleMain.size = new ParticleSystem.MinMaxCurve(1, _particleCurve);
+            _sizeOverLifetime.size = new ParticleSystem.MinMaxCurve(1, _particleCurve);
             _helperCoroutine = StartCoroutine (PlayHelperParticle (_caries.transform.position));
             break;
         case HelperType.Seal:
-            _particleMain.size = new ParticleSystem.MinMaxCurve(1, _particleCurve);
+            _sizeOverLifetime.size = new ParticleSystem.MinMaxCurve(1, _particleCurve);
             _helperCoroutine = StartCoroutine (PlayHelperParticle (_seal.transform.position));
             break;
         case HelperType.Garbage:
-            _particleMain.size = new ParticleSystem.MinMaxCurve(3, _particleCurve);
+            _sizeOverLifetime.size = new ParticleSystem.MinMaxCurve(3, _particleCurve);
             _helperCoroutine = StartCoroutine (PlayHelperParticle (_garbage.transform.position));
             break;
         case HelperType.Gum:
-            _particleMain.size = new ParticleSystem.MinMaxCurve(3, _particleCurve);
+            _sizeOverLifetime.size = new ParticleSystem.MinMaxCurve(3, _particleCurve);
             _helperCoroutine = StartCoroutine (PlayHelperParticle (_gum.transform.position));
             break;
         case HelperType.BlackTooth:
