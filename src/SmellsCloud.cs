@@ -23,7 +23,7 @@ public class SmellsCloud : MonoBehaviour
     /// Emission starts from 80 whatever the initial rate is. At 15 per second it passes the minimum
     /// of 30 after about 3.3 s of per-frame calls.
     /// </summary>
-    private float temp = 80;
+    private float _emission = 80;
 
     private float _minEmissionValue = 30;
 
@@ -61,8 +61,8 @@ public class SmellsCloud : MonoBehaviour
 
     public float DecreaseSmellCloud()
     {
-        temp -= Time.deltaTime * 15;
-        float ansver = UpdateParticleEmission(temp);
+        _emission -= Time.deltaTime * 15;
+        float ansver = UpdateParticleEmission(_emission);
         // Once the rate drops below the minimum, the cloud reports being cleaned and deactivates
         // itself.
         if (particles.emission.rate.constantMax < _minEmissionValue)
