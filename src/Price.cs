@@ -141,10 +141,10 @@ public class Price : MonoBehaviour
     /// </summary>
     int GetNumOfDesease(Disease type)
     {
-        int a = 0;
-        SpawnedDesease.TryGetValue(type, out a);
-        if (a > 9) { a = 9; }
-        return a;
+        int count = 0;
+        SpawnedDesease.TryGetValue(type, out count);
+        if (count > 9) { count = 9; }
+        return count;
     }
 
     private void SetInList(int instrumentsIndex)
