@@ -35,7 +35,7 @@ public class UIController : MonoBehaviour {
         {
             // Captured before any tween moves the button, so BtnResume can slide it back to this
             // spot.
-            SkipBtnPos = SkipButton.GetComponent<RectTransform>().anchoredPosition;
+            SkipBtnPos = SkipButton.anchoredPosition;
         }
 
         Instance = this;
