@@ -24,9 +24,9 @@ public class DantistCabinetFinish_Contr : MonoBehaviour
 	{
 		for (int index = 0; index < _availableCharacters.Count; index++)
 		{
-			var traveller = _availableCharacters[index];
+			var character = _availableCharacters[index];
 			// Only the entries whose Name matches stay active; all others are hidden.
-			traveller.gameObject.SetActive(traveller.Name == characterToInit);
+			character.gameObject.SetActive(character.Name == characterToInit);
 		}
 	}
 

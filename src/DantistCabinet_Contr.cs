@@ -40,15 +40,15 @@ public class DantistCabinet_Contr : MonoBehaviour
 		// throws.
 		for (int index = 0; index < _availableCharacters.Count; index++)
 		{
-			var traveller = _availableCharacters[index];
-			if (traveller.Name == characterName)
+			var character = _availableCharacters[index];
+			if (character.Name == characterName)
 			{
-				traveller.gameObject.SetActive(true);
-				_selectedCharacter = traveller.GetComponentInChildren<SkeletonAnimation>();
+				character.gameObject.SetActive(true);
+				_selectedCharacter = character.GetComponentInChildren<SkeletonAnimation>();
 			}
 			else
 			{
-				traveller.gameObject.SetActive(false);
+				character.gameObject.SetActive(false);
 			}
 		}
 	}

@@ -315,10 +315,10 @@ private Light _brokenTeethlighter;
     // Dandruff receives the bacteria list before InitInstrument runs.
     foreach (var instrument in _necessaryInstruments)
     {
-      var dandDrop = instrument.GetComponent<Dandruff>();
-      if (dandDrop != null)
+      var dandruff = instrument.GetComponent<Dandruff>();
+      if (dandruff != null)
       {
-        dandDrop.SetBacteriums(statisticToCheck.LivingBacteriums);
+        dandruff.SetBacteriums(statisticToCheck.LivingBacteriums);
       }
 
       instrument.InitInstrument(statisticToCheck);
@@ -410,10 +410,10 @@ private Light _brokenTeethlighter;
         // Показ группы
         ShowGroup(currrentGroup);
         // Показ первого сломанного зуба, на котором нужен имплант.
-        var teethWithBracket = _mouthController.GetTeethToImplant();
-        if (teethWithBracket != null)
+        var toothToImplant = _mouthController.GetTeethToImplant();
+        if (toothToImplant != null)
         {
-          teethWithBracket.ShowBrokenToothHelper();
+          toothToImplant.ShowBrokenToothHelper();
         }
       }
     }
@@ -453,10 +453,10 @@ private Light _brokenTeethlighter;
       {
         ShowGroup(currrentGroup);
 
-        var teethWithBracket = _mouthController.GetTeethToImplant();
-        if (teethWithBracket != null)
+        var toothToImplant = _mouthController.GetTeethToImplant();
+        if (toothToImplant != null)
         {
-          teethWithBracket.ShowBrokenToothHelper();
+          toothToImplant.ShowBrokenToothHelper();
         }
       }
       else if (currrentGroup.TypeOfGroup == InstrumentsGroupType.SalviaRemove)
