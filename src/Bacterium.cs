@@ -87,7 +87,7 @@ public class Bacterium : MonoBehaviour
 		// one as gone.
 		IsAlive = false;
 		var mousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-		(LightningBoltScript.Instance).LightStart(new Vector3(mousePos.x, mousePos.y, -50f));
+		LightningBoltScript.Instance.LightStart(new Vector3(mousePos.x, mousePos.y, -50f));
 		if(OnBacteriumKill != null) {
 			OnBacteriumKill();
 		}

@@ -313,9 +313,7 @@ public abstract class BaseInstrument : MonoBehaviour, IPointerUpHandler, IPointe
     {
         // The Vector2 parameters drop z, so depth differences do not lengthen the trip.
         float _movingDistance = Vector3.Distance(startPosition, endPosition);
-        float _movingDuration = _movingDistance / movingSpeed;
-
-        return _movingDuration;
+        return _movingDistance / movingSpeed;
     }
 
     /// <summary>

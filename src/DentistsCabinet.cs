@@ -720,8 +720,7 @@ private Light _brokenTeethlighter;
   public float GetFocusDuration(Vector3 startPos, Vector3 endPos, float movingSpeed)
   {
     var distance = Vector3.Distance(startPos, endPos);
-    var focusDuration = distance / movingSpeed;
-    return focusDuration;
+    return distance / movingSpeed;
   }
 
   #endregion
