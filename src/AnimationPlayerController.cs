@@ -58,7 +58,7 @@ public class AnimationPlayerController : MonoBehaviour {
 	/// Returns a new two-element array on each call: [0] is the talking animation and [1] is the
 	/// one that follows it.
 	/// </summary>
-	public string[] SetAnimationName () {
+	public string[] GetAnimationNames () {
 	
 		string[] anims = new string[2];
 		anims[0] = first_animation;

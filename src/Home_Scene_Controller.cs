@@ -27,7 +27,7 @@ public class Home_Scene_Controller : MonoBehaviour {
 	private IEnumerator Procces () {
 		while (_isRunning) {
 				
-			_anim_array = family_array[_memberIndex].GetComponent<AnimationPlayerController>().SetAnimationName();
+			_anim_array = family_array[_memberIndex].GetComponent<AnimationPlayerController>().GetAnimationNames();
 			_animation = family_array[_memberIndex].GetComponent<SkeletonAnimation>();
 			_animation.AnimationName = _anim_array[0];
 			yield return new WaitForSeconds(3);
